@@ -1,0 +1,12 @@
+namespace ChartboostSDK {
+	/// <summary>
+	/// Starts at 1, so default(CBLevelType), which is 0, names no member.
+	/// </summary>
+	public enum CBLevelType : int {
+		HIGHEST_LEVEL_REACHED = 1,
+		CURRENT_AREA = 2,
+		CHARACTER_LEVEL = 3,
+		OTHER_SEQUENTIAL = 4,
+		OTHER_NONSEQUENTIAL = 5,
+	}
+}

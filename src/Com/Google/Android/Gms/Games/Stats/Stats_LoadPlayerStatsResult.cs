@@ -1,0 +1,8 @@
+namespace Com.Google.Android.Gms.Games.Stats {
+	/// <summary>
+	/// Being a Result, it carries a status alongside the PlayerStats.
+	/// </summary>
+	public interface Stats_LoadPlayerStatsResult : Com.Google.Android.Gms.Common.Api.Result {
+		PlayerStats getPlayerStats();
+	}
+}

@@ -1,0 +1,6 @@
+namespace GooglePlayGames {
+	/// <summary>
+	/// Progress is a double; the callback receives a single bool.
+	/// </summary>
+	internal delegate void ReportProgress(string id, double progress, System.Action<bool> callback);
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Same single int parameter shape as InAppsListener.onMoneyAdded.
+/// </summary>
+public delegate void OnMoneyPurchased(int val);

@@ -1,0 +1,7 @@
+/// <summary>
+/// Two animation values; SCREAM is 0 and the default.
+/// </summary>
+public enum SedziaAnim : int {
+	SCREAM = 0,
+	TALK = 1,
+}
