@@ -55,10 +55,6 @@ public class CardsContainer : MonoBehaviour {
 		return null;
 	}
 
-	public Card getChosenCard(CardType type) {
-		return getCard(type, getChosenId(type));
-	}
-
 	protected int getChosenId(CardType type) {
 		return type == CardType.BALL ? getChosenBallId() : getChosenGoalieShirt();
 	}

@@ -206,6 +206,7 @@ public class Environment : PlayersEnvironment
     /// before players walk in from the entrances.
     /// </summary>
     public override void setTeams(Team bottomTeam, Team topTeam, Ball ball, bool playerOwnsBall = true) {
+        playersEndedCounter = 0;
         base.setTeams(bottomTeam, topTeam, ball, playerOwnsBall);
         placeOnCenter(playerOwnsBall);
         playerTeam.placeGoalKeeper(getBramka(playerTeam));
@@ -832,9 +833,9 @@ public class Environment : PlayersEnvironment
         }
         if (type == RunToSpotType.SAVED_POS && currentState == EnvState.INITIAL) {
             playersEndedCounter++;
-            // The start is triggered only when the counter equals exactly 22 arrivals at saved
-            // positions, which assumes two teams of eleven. The counter is never reset here.
-            if (playersEndedCounter == 22) {
+            // The start is triggered only when every player and keeper of both teams has arrived
+            // at his saved position. setTeams resets the counter for the next match.
+            if (playersEndedCounter == 2 * (getPlayersForTeam() + 1)) {
                 handleGameStarted();
             }
         }

@@ -139,6 +139,14 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 		return getCurrentEnvironment().getSpeedEpsilon();
 	}
 
+	public void handleBallLanded(Ball b) {
+		environment.handleBallLanded(b);
+	}
+
+	public void handleBallBounced(Ball b) {
+		environment.handleBallBounced(b);
+	}
+
 	public GameState getState() {
 		return state;
 	}

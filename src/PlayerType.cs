@@ -1,7 +1,7 @@
 /// <summary>
-/// Mirrors SkinType member for member: NORMAL is 0, GOALKEEPER is 1.
+/// Mirrors SkinType value for value: FIELD_PLAYER (SkinType NORMAL) is 0, GOALKEEPER is 1.
 /// </summary>
 public enum PlayerType : int {
-	NORMAL = 0,
+	FIELD_PLAYER = 0,
 	GOALKEEPER = 1,
 }

@@ -1,19 +1,12 @@
 // Stand-in for spine-unity's SkeletonRenderer, SkeletonAnimation and the Slot.SetColor extension (global
-// namespace). Each component gets its own Skeleton (and AnimationState) when made and again in Awake, so
-// copies of a prefab do not share them.
+// namespace). Each component makes its own Skeleton and AnimationState (they are not serialized, so a
+// copy of a prefab gets new ones).
 using UnityEngine;
 
 public class SkeletonRenderer : MonoBehaviour
 {
 	public string initialSkinName;
 	public Spine.Skeleton skeleton = new Spine.Skeleton();
-
-	protected virtual void Awake()
-	{
-		skeleton = new Spine.Skeleton();
-		if (!string.IsNullOrEmpty(initialSkinName))
-			skeleton.SetSkin(initialSkinName);
-	}
 }
 
 public class SkeletonAnimation : SkeletonRenderer
@@ -21,12 +14,6 @@ public class SkeletonAnimation : SkeletonRenderer
 	public Spine.AnimationState state = new Spine.AnimationState();
 	public float timeScale = 1f;
 	public bool loop;
-
-	protected override void Awake()
-	{
-		base.Awake();
-		state = new Spine.AnimationState();
-	}
 }
 
 public static class SkeletonExtensions

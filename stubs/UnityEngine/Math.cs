@@ -10,7 +10,6 @@ namespace UnityEngine
 		public Vector2 (float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 operator * (Vector2 a, float d) { return new Vector2 (a.x * d, a.y * d); }
 		public static implicit operator Vector3 (Vector2 v) { return new Vector3 (v.x, v.y, 0); }
-		public override string ToString () { return string.Format ("({0:F1}, {1:F1})", x, y); }
 	}
 
 	public struct Vector3
@@ -141,11 +140,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Color32
-	{
-		public byte r, g, b, a;
-		public Color32 (byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-	}
+	public struct Color32 { }
 
 	public static class Mathf
 	{
@@ -158,6 +153,7 @@ namespace UnityEngine
 		public static float Sqrt (float f) { return (float)Math.Sqrt (f); }
 		public static float Min (float a, float b) { return a < b ? a : b; }
 		public static float Max (float a, float b) { return a > b ? a : b; }
+		public static int Max (int a, int b) { return a > b ? a : b; }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01 (float v) { return Clamp (v, 0, 1); }
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01 (t); }

@@ -35,9 +35,8 @@ namespace UnityEngine
 
 		public static T Instantiate<T> (T original) where T : Object
 		{
-			if (original is GameObject g) return (T)(Object)Clone (g, g.transform.position, g.transform.rotation)[g];
-			if (original is Component c) { var t = c.transform; return (T)Clone (c.gameObject, t.position, t.rotation)[c]; }
-			return (T)original.MemberwiseClone ();
+			Transform t = (original as GameObject)?.transform ?? (original as Component)?.transform;
+			return t == null ? (T)original.MemberwiseClone () : Instantiate (original, t.position, t.rotation);
 		}
 
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object
@@ -72,15 +71,15 @@ namespace UnityEngine
 			foreach (var (s, d) in pairs)
 				foreach (FieldInfo f in SerializedFields (s.GetType ()))
 					f.SetValue (d, CopyValue (f.GetValue (s), f.FieldType, map));
-			root.transform.SetPose (pos, rot);
-			root.transform.localScale = src.transform.localScale;
+			root.transform.position = pos;
+			root.transform.rotation = rot;
 			foreach (var (s, d) in pairs) if (d is MonoBehaviour m) EngineHost.Awake (m);
 			return map;
 		}
 
 		static GameObject CloneTree (GameObject src, Transform parent, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
 		{
-			var dst = new GameObject (src.name, false);
+			var dst = new GameObject (src.name);
 			dst.layer = src.layer;
 			dst.tag = src.tag;
 			map[src] = dst;
@@ -105,7 +104,7 @@ namespace UnityEngine
 			list = new List<FieldInfo> ();
 			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsNotSerialized && !f.IsInitOnly && Serializable (f.FieldType)
+					if (!f.IsDefined (typeof(NonSerializedAttribute), false) && !f.IsInitOnly && Serializable (f.FieldType)
 						&& (f.IsPublic || f.IsDefined (typeof(SerializeField), false) || t.Namespace == "UnityEngine"))
 						list.Add (f);
 			return fieldCache[type] = list;
@@ -122,12 +121,12 @@ namespace UnityEngine
 		{
 			if (typeof(Object).IsAssignableFrom (t) || t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
 			if (t.IsArray || t.IsInterface || t.IsAbstract || t.IsGenericType || (t.Namespace ?? "").StartsWith ("System")) return false;
-			return t.Namespace == "UnityEngine" && t.IsValueType || t.IsSerializable;
+			return t.Namespace == "UnityEngine" && t.IsValueType || t.IsDefined (typeof(SerializableAttribute), false);
 		}
 
 		static object CopyValue (object v, Type t, Dictionary<Object, Object> map)
 		{
-			if (v == null || t.IsPrimitive || t.IsEnum || v is string) return v;
+			if (v == null || v is ValueType || v is string) return v;
 			if (v is Object o) return map.TryGetValue (o, out var n) ? n : o;
 			if (v is Array a) {
 				Type et = t.GetElementType ();
@@ -141,8 +140,7 @@ namespace UnityEngine
 				foreach (object e in l) r.Add (CopyValue (e, et, map));
 				return r;
 			}
-			if (t.IsValueType && t.Namespace == "UnityEngine") return v;
-			object copy = t.IsValueType ? Activator.CreateInstance (t) : Activator.CreateInstance (t, true);
+			object copy = Activator.CreateInstance (t, true);
 			foreach (FieldInfo f in SerializedFields (t)) f.SetValue (copy, CopyValue (f.GetValue (v), f.FieldType, map));
 			return copy;
 		}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The kind of arena; MATCH is 0, the default.
+/// </summary>
+public enum EnvironmentType : int {
+	MATCH = 0,
+	TUTORIAL = 1,
+}
