@@ -13,6 +13,9 @@ public static partial class MatchScene
 	// ball's trigger reaches (outs, goals, keeper watch), the players' bodies.
 	public const int BallBodyLayer = 0, BallOnlyLayer = 13, PlayerLayer = 14;
 	public const float HalfWidth = 4.5f, HalfLength = 11f, GoalHalfWidth = 1.2f;
+	// How far the ball's trigger reaches from its middle (radius and contact margin): the outs and
+	// the goal are placed by it, so the ball's middle decides.
+	const float BallReach = 0.16f;
 
 	// The menus' part (MenuScene.cs) fills the screens of the GUIController before the scene wakes.
 	static partial void buildMenus(GameEngine engine, GUIController gui, Transform root, Transform prefabs);
@@ -262,9 +265,9 @@ public static partial class MatchScene
 		env.playground.tracePrefab = Make("trace", prefabs, Vector3.zero);
 		env.playground.tracePrefab.AddComponent<PackedSprite>();
 		Box(Make("ground", t, Vector3.zero, GameEngine.touchColliderLayer), new Vector3(0, -0.5f, 0), new Vector3(40f, 1f, 50f), false);
-		// Out areas just past the lines (so a ball is out when its middle has crossed); the goal
-		// lines leave out the goal mouth, whose trigger is the goal's.
-		float w = HalfWidth + 0.3f;
+		// Out areas past the lines, so a ball is out once its middle has crossed; the goal lines
+		// leave out the goal mouth, whose trigger is the goal's.
+		float w = HalfWidth + BallReach;
 		env.outColliders = new OutColliders[] {
 			Out(t, OutType.LEFT, 1f, -w), Out(t, OutType.RIGHT, 1f, w),
 			Out(t, OutType.TOP, 1f, 0), Out(t, OutType.BOTTOM, -1f, 0),
@@ -277,7 +280,7 @@ public static partial class MatchScene
 	// the bar.
 	static OutColliders Out(Transform parent, OutType type, float sz, float x)
 	{
-		float far = 20f, l = HalfLength + 0.3f, g = GoalHalfWidth + 0.25f, net = HalfLength + 1f;
+		float far = 20f, l = HalfLength + BallReach, g = GoalHalfWidth + BallReach, net = HalfLength + 1f;
 		OutColliders o = Add<OutColliders>("out " + type, parent, Vector3.zero);
 		o.type = type;
 		Kinematic(o.gameObject);
@@ -288,7 +291,7 @@ public static partial class MatchScene
 		Area("left", o.transform, -far, -g, -1f, far, l, far, sz);
 		Area("right", o.transform, g, far, -1f, far, l, far, sz);
 		Area("back", o.transform, -g, g, -1f, far, net, far, sz);
-		Area("over", o.transform, -g, g, 1.2f, far, l, net, sz);
+		Area("over", o.transform, -g, g, 1.1f, far, l, net, sz);
 		return o;
 	}
 
@@ -306,7 +309,8 @@ public static partial class MatchScene
 		// Top-left, then bottom-right corner of the goal area.
 		b.goalKeeperField = new Transform[] { T("areaTopLeft", t, -2f, 0, s > 0 ? 0 : 1.8f), T("areaBottomRight", t, 2f, 0, s > 0 ? -1.8f : 0) };
 		b.penaltyPosition = T("penalty", t, 0, 0, -s * 3f);
-		BoxCollider c = Area("net", t, -GoalHalfWidth, GoalHalfWidth, -1f, 1.1f, 0.15f, 1f, s);
+		float m = GoalHalfWidth - BallReach;
+		BoxCollider c = Area("net", t, -m, m, -1f, 0.8f, BallReach, 1f, s);
 		c.gameObject.AddComponent<GoalCollider>().bramka = b;
 		return b;
 	}
@@ -422,6 +426,7 @@ public static partial class MatchScene
 		s.skeletonAnimation = panel.gameObject.AddComponent<SkeletonAnimation>();
 		s.sedziaPanels = new UIPanel[] { panel };
 		Chmurka ch = Add<Chmurka>("chmurka", s.transform, Vector3.zero);
+		s.chmurka = ch;
 		ch.chmurkaPanel = ch.gameObject.AddComponent<UIPanel>();
 		ch.label = Add<SpriteText>("label", ch.transform, Vector3.zero);
 		ch.labelCenter = Add<SpriteText>("labelCenter", ch.transform, Vector3.zero);

@@ -24,8 +24,9 @@ public static class Program
 			prefs = Path.Combine(Path.GetTempPath(), "soccer-" + Guid.NewGuid().ToString("N"), "prefs.json");
 		}
 		Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(prefs)));
-		GameEngine engine = MatchScene.Build(prefs, 7);
-		UserPlayer user = new UserPlayer(engine, 7);
+		int seed = int.Parse(System.Environment.GetEnvironmentVariable("SEED") ?? "7");
+		GameEngine engine = MatchScene.Build(prefs, seed);
+		UserPlayer user = new UserPlayer(engine, seed);
 		// The first frame wakes and starts the scene (the menus show).
 		EngineHost.Step(FrameTime);
 		switch (mode) {
@@ -74,6 +75,10 @@ public static class Program
 			if (st == GameState.MAIN_MENU && state != GameState.MAIN_MENU) {
 				print("final: " + a.teamName + " " + a.getScore() + " : " + b.getScore() + " " + b.teamName);
 				return true;
+			}
+			if (System.Environment.GetEnvironmentVariable("TRACE") != null && frame % 15 == 0) {
+				Player h = env.getPlayerWithBall();
+				print("TRACE st=" + st + " play=" + env.isPlaying() + " holder=" + (h == null ? "-" : h.getTeam().teamName + "#" + h.getTeam().getAllPlayers().IndexOf(h) + "@" + h.transform.position) + " ball=" + engine.ball.transform.position + " owned=" + engine.ball.isOwned() + " aim=" + engine.crosshair.isAiming() + " mouse=" + Input.mousePosition + (Input.GetMouseButton(0) ? "D" : "U"));
 			}
 			state = st;
 			message = msg;

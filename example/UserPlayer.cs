@@ -108,6 +108,7 @@ public class UserPlayer
 
 	protected void set(Vector3 screenPos, bool press)
 	{
+		screenPos = clamp(screenPos);
 		pointer = screenPos;
 		pressed = press;
 		Input.SetPointer(screenPos, press);
@@ -121,6 +122,9 @@ public class UserPlayer
 
 	protected Vector3 screen(Vector3 world)
 	{
-		return engine.cam.WorldToScreenPoint(world);
+		// TEMP until the stub has Camera.WorldToScreenPoint: the orthographic projection.
+		Camera c = engine.cam;
+		Vector3 l = c.transform.InverseTransformPoint(world);
+		return new Vector3((l.x / (c.orthographicSize * c.aspect) + 1) / 2 * Screen.width, (l.y / c.orthographicSize + 1) / 2 * Screen.height, l.z);
 	}
 }

@@ -110,7 +110,8 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 		playerHandler.setCamera(cam);
 		aiHandler.setTeam(opponentTeam);
 		aiHandler.init(environment);
-		aiHandler.initFromTeam(opponentTeam, minDifficulty, maxDifficulty);
+		// The handler scales its aiming times by the factors, so a harder match means shorter times.
+		aiHandler.initFromTeam(opponentTeam, 1f - minDifficulty, 1f - maxDifficulty);
 		playerHandler.reset();
 		aiHandler.reset();
 		crosshair.reset(environment.boardCenter.position);
@@ -281,7 +282,7 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 	/// </summary>
 	protected void handleAiming() {
 		Player holder = environment.getPlayerWithBall();
-		bool canAim = environment.isPlaying() || environment.shouldHandlePenalty();
+		bool canAim = environment.canBeMoved() || environment.shouldHandlePenalty();
 		if (holder == null || !canAim || !holder.canBeMoved()) {
 			if (crosshair.isAiming()) {
 				crosshair.reset(ball.transform.position);

@@ -34,6 +34,7 @@ public class OptionsScreen : GameScreen, ToggleListener {
 		PlayerStats stats = PlayerStats.getInstance();
 		if((OptionsButtons)index == OptionsButtons.MUSIC) {
 			stats.setMusic(state);
+			GameEngine.instance.playMusic(MusicType.MENU);
 		}
 		else if((OptionsButtons)index == OptionsButtons.SOUND) {
 			stats.setSound(state);

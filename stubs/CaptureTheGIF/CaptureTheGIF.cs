@@ -15,11 +15,7 @@ public class CaptureTheGIF : MonoBehaviour
 
 	static CaptureTheGIF instance;
 
-	static CaptureTheGIF()
-	{
-		EngineHost.Resetting += () => instance = null;
-	}
-
+	// Made on first use, and again after the engine destroyed it.
 	public static CaptureTheGIF Instance
 	{
 		get
