@@ -33,7 +33,7 @@ public static class Program
 		case "friendly":
 			ContinentTeams c = engine.continents[0];
 			Console.WriteLine("Friendly: " + c.teams[0].teamName + " (you) vs " + c.teams[1].teamName);
-			engine.startMatch(c.teams[0], c.teams[1], GameType.FRIENDLY, 1f, 1f);
+			engine.startMatch(c.teams[0], c.teams[1], GameType.FRIENDLY, 1f, 1f, System.Environment.GetEnvironmentVariable("WINNER") != null);
 			break;
 		default:
 			Console.Error.WriteLine("unknown mode: " + mode);
@@ -53,6 +53,7 @@ public static class Program
 		string message = null;
 		bool playing = false;
 		int score = 0, kicks = 0;
+		var fouled = new System.Collections.Generic.HashSet<Player>(); var sliding = new System.Collections.Generic.HashSet<Player>(); bool flying = false;
 		for (int frame = 0; frame < MaxFrames; frame++) {
 			user.Step();
 			EngineHost.Step(FrameTime);
@@ -76,9 +77,20 @@ public static class Program
 				print("final: " + a.teamName + " " + a.getScore() + " : " + b.getScore() + " " + b.teamName);
 				return true;
 			}
-			if (System.Environment.GetEnvironmentVariable("TRACE") != null && frame % 15 == 0) {
+			if (System.Environment.GetEnvironmentVariable("TRACE") != null && (frame % 15 == 0 || System.Environment.GetEnvironmentVariable("TRACE") == "all")) {
 				Player h = env.getPlayerWithBall();
 				print("TRACE st=" + st + " play=" + env.isPlaying() + " holder=" + (h == null ? "-" : h.getTeam().teamName + "#" + h.getTeam().getAllPlayers().IndexOf(h) + "@" + h.transform.position) + " ball=" + engine.ball.transform.position + " owned=" + engine.ball.isOwned() + " aim=" + engine.crosshair.isAiming() + " mouse=" + Input.mousePosition + (Input.GetMouseButton(0) ? "D" : "U"));
+			}
+			if (System.Environment.GetEnvironmentVariable("STATS") != null && a.getAllPlayers().Count > 0) {
+				foreach (Team tm in new[] { a, b }) foreach (Player pp in tm.getAllPlayers()) {
+					if (pp.isFouled() && !fouled.Contains(pp)) { fouled.Add(pp); print("STAT fouled " + tm.teamName); }
+					if (!pp.isFouled()) fouled.Remove(pp);
+					if (pp.isSliding() && !sliding.Contains(pp)) { sliding.Add(pp); print("STAT slide by " + tm.teamName); }
+					if (!pp.isSliding()) sliding.Remove(pp);
+				}
+				bool fl = !engine.ball.isOwned() && engine.ball.isPlaying();
+				if (fl && !flying) print("STAT kick " + (engine.ball.getLastTouchPlayer() == null ? "?" : engine.ball.getLastTouchPlayer().getTeam().teamName) + " to " + engine.ball.getDestination());
+				flying = fl;
 			}
 			state = st;
 			message = msg;

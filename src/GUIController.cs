@@ -17,7 +17,7 @@ public class GUIController : MonoBehaviour {
 
 	public TopBar topBar;
 	public GameScreen mainMenu;
-	public GameScreen teamSelectScreen;
+	public ScrollableScreen teamSelectScreen;
 	public TeamSelect teamSelect;
 	public GameScreen shirtsScreen;
 	public SelectShirtsObject selectShirts;
@@ -78,6 +78,7 @@ public class GUIController : MonoBehaviour {
 			teams.Add(engine.continents[i].teams);
 		}
 		teamSelect.init(flags, teams, 0);
+		teamSelectScreen.scrollTouchHandler.init(new List<FlagsBar>{ teamSelect.bar }, engine.cam);
 		shopScreen.init(CardsContainer.instance.getAllCards(), engine.cam);
 		for(int i = 0; i < inAppButtons.Length;i++) {
 			inAppButtons[i].init(engine);

@@ -227,8 +227,13 @@ public class Team : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// The shoot-out line-up: out of play, as Environment.backPenaltyPlayer sends them back, so
+	/// nobody fouls the kicker on his way to the spot.
+	/// </summary>
 	public void setTeamGoTo(List<Vector3> positions, RunToSpotType runType, float speed) {
 		for (int i = 0; i < allPlayers.Count; i++) {
+			allPlayers[i].setReady(false);
 			allPlayers[i].goTo(positions[i], runType, speed);
 		}
 	}
