@@ -486,7 +486,9 @@ public static partial class MatchScene
 		t.playerStats.shootStrength = t.aiStats.shootStrength = 7f + 0.3f * strength;
 		t.playerStats.playersInput = t.aiStats.playersInput = 2f + 0.1f * strength;
 		t.playerStats.goalKeeperInput = t.aiStats.goalKeeperInput = 2f + 0.1f * strength;
-		t.aiStats.timeMin = 0.8f - 0.05f * strength;
+		t.aiStats.aimTimeout = 0.2f;
+		t.aiStats.timeMin = 0.5f - 0.05f * strength;
+		t.aiStats.timeRandomness = 0.6f;
 		return t;
 	}
 

@@ -16,7 +16,11 @@ public static partial class MatchScene
 		}
 		Transform g = Make("Menus", e.cam.transform, new Vector3(0, 0, 10)).transform;
 		GameObject flag = Add<FlagContainer>("flagContainer", prefabs, Vector3.zero).gameObject;
-		gui.guiPlayerPrefab = e.playerPrefab;
+		// The kit previews: a still copy of the player (its script only dresses it).
+		gui.guiPlayerPrefab = UnityEngine.Object.Instantiate(e.playerPrefab);
+		gui.guiPlayerPrefab.name = "GUIPlayer";
+		gui.guiPlayerPrefab.transform.parent = prefabs;
+		gui.guiPlayerPrefab.enabled = false;
 
 		TopBar top = Scr<TopBar>("TopBar", g);
 		top.titleLabel = Txt("title", P(top), 0, 4.5f);

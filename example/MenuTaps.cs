@@ -83,22 +83,18 @@ public static class MenuTaps
 			gui.playNextMatch();
 		}
 		show(gui);
-		while (e.getState() == GameState.MAIN_MENU) {
+		// The VS screen, then the kick-off.
+		for (int i = 0; i < 10 / Dt && e.getState() == GameState.MAIN_MENU; i++) {
 			EngineHost.Step(Dt);
 		}
 		return true;
 	}
 
-	// The screen shown, or null during a match.
-	public static GameScreen shown(GUIController gui)
-	{
-		GameScreen[] all = { gui.mainMenu, gui.teamSelectScreen, gui.shirtsScreen, gui.vsScreen, gui.towerScreen, gui.cupScreen, gui.winnerScreen, gui.endScreen, gui.shopScreen, gui.optionsScreen };
-		return all.FirstOrDefault(s => s.isVisible());
-	}
-
+	// Prints the screen shown ("-" during a match) and the top bar's title.
 	public static void show(GUIController gui)
 	{
-		GameScreen s = shown(gui);
+		GameScreen[] all = { gui.mainMenu, gui.teamSelectScreen, gui.shirtsScreen, gui.vsScreen, gui.towerScreen, gui.cupScreen, gui.winnerScreen, gui.endScreen, gui.shopScreen, gui.optionsScreen };
+		GameScreen s = all.FirstOrDefault(x => x.isVisible());
 		Console.WriteLine(string.Format("[{0,6:F1}s] screen {1} \"{2}\"", Time.time, s == null ? "-" : s.name, gui.topBar.getTitle()));
 	}
 }

@@ -1,6 +1,6 @@
-// The start: builds the scene, starts a match and runs it frame by frame at 1/30 s with the
-// user's hand, printing what the engine shows (its state, messages and the score).
-// Usage: dotnet run --project example [friendly] [--prefs PATH]
+// The start: builds the scene, goes through the menus to a match and plays it frame by frame at
+// 1/30 s with the user's hand, printing what the engine shows (its state, messages and the score).
+// Usage: dotnet run --project example [friendly|arcade|cup] [--prefs PATH] [--seed N]
 using System;
 using System.IO;
 using UnityEngine;
@@ -8,14 +8,18 @@ using UnityEngine;
 public static class Program
 {
 	const float FrameTime = 1f / 30f;
+	// A guard: 15 minutes of game time.
 	const int MaxFrames = 30 * 60 * 15;
 
 	public static int Main(string[] args)
 	{
 		string mode = "friendly", prefs = null;
+		int seed = 7;
 		for (int i = 0; i < args.Length; i++) {
 			if (args[i] == "--prefs" && i + 1 < args.Length) {
 				prefs = args[++i];
+			} else if (args[i] == "--seed" && i + 1 < args.Length) {
+				seed = int.Parse(args[++i]);
 			} else {
 				mode = args[i];
 			}
@@ -24,36 +28,39 @@ public static class Program
 			prefs = Path.Combine(Path.GetTempPath(), "soccer-" + Guid.NewGuid().ToString("N"), "prefs.json");
 		}
 		Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(prefs)));
-		int seed = int.Parse(System.Environment.GetEnvironmentVariable("SEED") ?? "7");
 		GameEngine engine = MatchScene.Build(prefs, seed);
 		UserPlayer user = new UserPlayer(engine, seed);
-		// The first frame wakes and starts the scene (the menus show).
+		// The first frame wakes and starts the scene: the main menu shows.
 		EngineHost.Step(FrameTime);
 		switch (mode) {
 		case "friendly":
-			ContinentTeams c = engine.continents[0];
-			Console.WriteLine("Friendly: " + c.teams[0].teamName + " (you) vs " + c.teams[1].teamName);
-			engine.startMatch(c.teams[0], c.teams[1], GameType.FRIENDLY, 1f, 1f, System.Environment.GetEnvironmentVariable("WINNER") != null);
+		case "arcade":
+		case "cup":
+			MenuTaps.playMode(engine, mode);
 			break;
 		default:
 			Console.Error.WriteLine("unknown mode: " + mode);
 			return 2;
 		}
-		return watchMatch(engine, user) ? 0 : 1;
+		bool ended = watchMatch(engine, user);
+		// The screen the mode shows after the match.
+		MenuTaps.show(engine.guiController);
+		return ended ? 0 : 1;
 	}
 
 	/// <summary>
-	/// Steps until the engine is back in the menu after the match, printing the changes it shows.
+	/// Steps until the engine is back in the menus after the match, printing the changes it shows:
+	/// the kick-off, its messages (goals, outs, corners, the end) and the score.
 	/// </summary>
 	static bool watchMatch(GameEngine engine, UserPlayer user)
 	{
 		Environment env = engine.environment;
 		Team a = env.getPlayerTeam(), b = env.getOpponentTeam();
+		Console.WriteLine(a.teamName + " (you, bottom) vs " + b.teamName);
 		GameState state = engine.getState();
 		string message = null;
 		bool playing = false;
 		int score = 0, kicks = 0;
-		var fouled = new System.Collections.Generic.HashSet<Player>(); var sliding = new System.Collections.Generic.HashSet<Player>(); bool flying = false;
 		for (int frame = 0; frame < MaxFrames; frame++) {
 			user.Step();
 			EngineHost.Step(FrameTime);
@@ -66,6 +73,7 @@ public static class Program
 				score = a.getScore() + b.getScore();
 				print("score " + a.teamName + " " + a.getScore() + " : " + b.getScore() + " " + b.teamName);
 			}
+			// A message repeats (another "OUT!") when play stops again.
 			if (msg != message || (playing && !env.isPlaying() && st != GameState.PENALTIES)) {
 				print(msg);
 			}
@@ -73,24 +81,9 @@ public static class Program
 				kicks++;
 				print("penalties " + string.Join(" ", engine.getPenaltyKicks(true)) + " | " + string.Join(" ", engine.getPenaltyKicks(false)));
 			}
-			if (st == GameState.MAIN_MENU && state != GameState.MAIN_MENU) {
-				print("final: " + a.teamName + " " + a.getScore() + " : " + b.getScore() + " " + b.teamName);
+			if (st == GameState.MAIN_MENU) {
+				print("final: " + a.teamName + " " + a.getScore() + " : " + b.getScore() + " " + b.teamName + (kicks > 0 ? " (shoot-out goals included)" : ""));
 				return true;
-			}
-			if (System.Environment.GetEnvironmentVariable("TRACE") != null && (frame % 15 == 0 || System.Environment.GetEnvironmentVariable("TRACE") == "all")) {
-				Player h = env.getPlayerWithBall();
-				print("TRACE st=" + st + " play=" + env.isPlaying() + " holder=" + (h == null ? "-" : h.getTeam().teamName + "#" + h.getTeam().getAllPlayers().IndexOf(h) + "@" + h.transform.position) + " ball=" + engine.ball.transform.position + " owned=" + engine.ball.isOwned() + " aim=" + engine.crosshair.isAiming() + " mouse=" + Input.mousePosition + (Input.GetMouseButton(0) ? "D" : "U"));
-			}
-			if (System.Environment.GetEnvironmentVariable("STATS") != null && a.getAllPlayers().Count > 0) {
-				foreach (Team tm in new[] { a, b }) foreach (Player pp in tm.getAllPlayers()) {
-					if (pp.isFouled() && !fouled.Contains(pp)) { fouled.Add(pp); print("STAT fouled " + tm.teamName); }
-					if (!pp.isFouled()) fouled.Remove(pp);
-					if (pp.isSliding() && !sliding.Contains(pp)) { sliding.Add(pp); print("STAT slide by " + tm.teamName); }
-					if (!pp.isSliding()) sliding.Remove(pp);
-				}
-				bool fl = !engine.ball.isOwned() && engine.ball.isPlaying();
-				if (fl && !flying) print("STAT kick " + (engine.ball.getLastTouchPlayer() == null ? "?" : engine.ball.getLastTouchPlayer().getTeam().teamName) + " to " + engine.ball.getDestination());
-				flying = fl;
 			}
 			state = st;
 			message = msg;

@@ -11,14 +11,16 @@ public class UserPlayer
 	protected System.Random rnd;
 	protected bool pressed;
 	protected Vector3 pointer;
-	// Frames into the current aim, its start and end on the screen.
+	// Frames into the current aim, its start and end on the pitch.
 	protected int aimFrame;
 	protected Vector3 dragFrom, dragTo;
 	protected bool tapped;
 	// Frames to wait after letting go, while the kick leaves the foot.
 	protected int rest;
 
-	public int dragFrames = 8, holdFrames = 3;
+	// Frames of the drag, of holding before letting go, and of noticing the computer has the ball.
+	public int dragFrames = 8, holdFrames = 3, reactFrames = 30;
+	protected int watching;
 
 	public UserPlayer(GameEngine engine, int seed)
 	{
@@ -32,6 +34,9 @@ public class UserPlayer
 		GameState st = engine.getState();
 		Player holder = st == GameState.MAIN_MENU || st == GameState.ENDED ? null : env.getPlayerWithBall();
 		Crosshair ch = engine.crosshair;
+		if (holder == null || holder.getTeam().isPlayer()) {
+			watching = 0;
+		}
 		if (rest > 0) {
 			rest--;
 			set(pointer, false);
@@ -60,23 +65,25 @@ public class UserPlayer
 			}
 		} else {
 			tapped = false;
-			set(screen(holder.transform.position), env.isPlaying());
+			watching++;
+			set(screen(holder.transform.position), env.isPlaying() && watching > reactFrames);
 		}
 	}
 
-	// From the holder to the drag point over dragFrames, held a few frames (the aim grows for
-	// 0.2 s), then let go.
+	// From where the finger is to the drag point over dragFrames, held a few frames (the aim grows
+	// for 0.2 s), then let go. The finger follows the pitch under it while the camera moves.
 	protected void drag(Player holder)
 	{
 		if (aimFrame == 0) {
-			dragFrom = pointer;
+			dragFrom = TeamHandler.getGroundPoint(engine.cam);
 			Vector3 p = holder.transform.position;
-			Vector3 touch = p - (pickTarget(holder) - p) / engine.crosshair.touchPosDestFactor;
-			dragTo = clamp(screen(new Vector3(touch.x, 0, touch.z)));
+			// A finger is not exact: up to half a unit off.
+			Vector3 target = pickTarget(holder) + new Vector3((float)rnd.NextDouble() - 0.5f, 0, (float)rnd.NextDouble() - 0.5f);
+			dragTo = p - (target - p) / engine.crosshair.touchPosDestFactor;
+			dragTo.y = 0;
 		}
 		aimFrame++;
-		float f = Mathf.Clamp01(aimFrame / (float)dragFrames);
-		set(Vector3.Lerp(dragFrom, dragTo, f), aimFrame <= dragFrames + holdFrames);
+		set(screen(Vector3.Lerp(dragFrom, dragTo, aimFrame / (float)dragFrames)), aimFrame <= dragFrames + holdFrames);
 		if (!pressed) {
 			aimFrame = 0;
 			rest = 10;
@@ -84,15 +91,16 @@ public class UserPlayer
 	}
 
 	/// <summary>
-	/// Near the top goal (or from the penalty spot) a shot between the posts; otherwise a pass to
+	/// Near the top goal (or from the penalty spot) a shot into a corner of it; otherwise a pass to
 	/// the most advanced team-mate up to 7 ahead, or a kick 6 toward the goal.
 	/// </summary>
 	protected Vector3 pickTarget(Player holder)
 	{
 		Bramka goal = engine.environment.getTopBramka();
 		Vector3 p = holder.transform.position;
-		float x = goal.leftPoleCenter.position.x + 0.2f + (float)rnd.NextDouble() * (goal.rightPoleCenter.position.x - goal.leftPoleCenter.position.x - 0.4f);
-		Vector3 shot = new Vector3(x, 0, goal.maxDepthPoint.position.z);
+		float half = (goal.rightPoleCenter.position.x - goal.leftPoleCenter.position.x) / 2f;
+		float x = (rnd.Next(2) == 0 ? -1 : 1) * half * (0.4f + 0.45f * (float)rnd.NextDouble());
+		Vector3 shot = new Vector3(goal.transform.position.x + x, 0, goal.maxDepthPoint.position.z);
 		if (Vector3.Distance(p, shot) < 7.5f || engine.environment.isPenalty()) {
 			return shot;
 		}

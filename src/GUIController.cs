@@ -50,6 +50,7 @@ public class GUIController : MonoBehaviour {
 	protected bool choosingPlayer;
 	protected Team playerTeam, opponentTeam;
 	protected int continentIndex;
+	protected bool winnerNeeded;
 
 	protected List<Team> arcadeOpponents;
 	protected int arcadeWins;
@@ -238,7 +239,7 @@ public class GUIController : MonoBehaviour {
 		yield return new WaitForSeconds(t);
 		float difficulty = getDifficulty();
 		// Only the cup groups and the friendly may end in a draw.
-		bool winnerNeeded = mode == GameType.ARCADE || (mode == GameType.CUP && knockout != null);
+		winnerNeeded = mode == GameType.ARCADE || (mode == GameType.CUP && knockout != null);
 		showScreen(GameScreenType.IN_GAME, string.Empty);
 		engine.startMatch(playerTeam, opponentTeam, mode, difficulty, difficulty, winnerNeeded);
 	}
@@ -266,6 +267,7 @@ public class GUIController : MonoBehaviour {
 	/// Progress kept for every mode, then the next screen of the mode.
 	/// </summary>
 	public void onMatchEnded(MatchStats stats) {
+		lastStats = stats;
 		PlayerStats ps = PlayerStats.getInstance();
 		int reward = stats.shotGoals*goalReward + (stats.playerWon ? winReward : 0);
 		ps.increaseMatchesNumber();
@@ -288,9 +290,14 @@ public class GUIController : MonoBehaviour {
 		}
 	}
 
+	// The end screen's share button.
+	public void shareMatch() {
+		engine.shareReplay(lastStats);
+	}
+
 	protected void showEnd(MatchStats stats) {
 		endResult.init(stats.playerTeam.flagPrefab, stats.opponentTeam.flagPrefab, stats.shotGoals, stats.lostGoals, true);
-		string title = stats.playerWon ? "YOU WON" : (stats.shotGoals == stats.lostGoals ? "DRAW" : "YOU LOST");
+		string title = stats.playerWon ? "YOU WON" : (stats.shotGoals == stats.lostGoals && !winnerNeeded ? "DRAW" : "YOU LOST");
 		showScreen(GameScreenType.END_SCREEN, title);
 	}
 
@@ -413,7 +420,6 @@ public class GUIController : MonoBehaviour {
 	/// round, the knockout, the end of the run or the trophy.
 	/// </summary>
 	protected void onCupMatchEnded(MatchStats stats) {
-		lastStats = stats;
 		if(knockout == null) {
 			for(int g = 0; g < cupStats.Count;g += 4) {
 				for(int p = 0; p < 4;p += 2) {

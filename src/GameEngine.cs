@@ -66,6 +66,7 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 	protected List<ShootState>[] penaltyKicks;
 	protected int[] scoreBeforePenalties = new int[2];
 	protected string lastMessage;
+	protected GameObject ballLook;
 
 	void Awake() {
 		instance = this;
@@ -104,6 +105,8 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 
 		environment.init(this);
 		ball.init(this);
+		ball.setReadyToPlay();
+		applyChosenBall();
 		playerTeam.initForMatch(environment, TeamSide.BOTTOM, TeamType.PLAYER, playerPrefab, environment.getPlayersForTeam());
 		opponentTeam.initForMatch(environment, TeamSide.TOP, TeamType.AI, playerPrefab, environment.getPlayersForAITeam());
 		playerHandler.setTeam(playerTeam);
@@ -130,6 +133,7 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 		timer.startRotating(phaseTimes[(int)TimePhase.BASE_TIME]);
 		replays.handleStart(false, playerStats.getCapturing());
 		playWhistle();
+		focusPlayerWithBall(environment.getPlayerWithBall());
 	}
 
 	public GeneralEnvironment getCurrentEnvironment() {
@@ -260,6 +264,8 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 
 	IEnumerator scheduledMatchEnd(MatchStats stats) {
 		yield return new WaitForSeconds(endTimeout);
+		// The ball may hang on a holder, which goes with his team's players.
+		ball.transform.parent = environment.transform;
 		playerTeam.clearPlayers();
 		opponentTeam.clearPlayers();
 		penaltyKicks = null;
@@ -394,6 +400,15 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 		StartCoroutine(scheduledReinit(restartTimeout, !scoringTeam.isPlayer(), false));
 	}
 
+	/// <summary>
+	/// The end of the match shares its goal footage, titled with the teams and the score.
+	/// </summary>
+	public void shareReplay(MatchStats stats) {
+		if (replays.hasVideo()) {
+			replays.share(stats.playerTeam.teamName + " " + stats.shotGoals + " : " + stats.lostGoals + " " + stats.opponentTeam.teamName);
+		}
+	}
+
 	protected void onGifReady() {
 		Debug.Log("Gif ready " + gifCapturer.getGifPath());
 	}
@@ -432,6 +447,7 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 		aiHandler.reset();
 		aimingPlayer = null;
 		penaltyGoalieInput = !playerShoots;
+		focusPlayerWithBall(environment.getPlayerWithBall());
 	}
 
 	/// <summary>
@@ -589,6 +605,18 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 
 	public ElementSkin getCurrentGoalKeeperLegs() {
 		return getGoalKeeperKit().legLeft;
+	}
+
+	/// <summary>
+	/// The ball wears a copy of the chosen ball card's look.
+	/// </summary>
+	protected void applyChosenBall() {
+		if (ballLook != null) {
+			Destroy(ballLook);
+		}
+		Card card = cardsContainer.getCard(CardType.BALL, cardsContainer.getChosenBallId());
+		ballLook = (GameObject)Instantiate(card.gameObject, ball.transform.position, Quaternion.identity);
+		ballLook.transform.parent = ball.transform;
 	}
 
 	public void switchBackground(int continentIndex) {

@@ -84,9 +84,13 @@ public class MediaTests
 		// The clip kept at the end began before the goal: no restart after it.
 		Assert.True(Everyplay.RecordedLength > Time.time - goal);
 		Assert.True(e.replays.hasVideo());
-		e.replays.share("POLAND - GERMANY");
+		// The end screen's share button.
+		for (int i = 0; i < 30 * 5 && e.getState() != GameState.MAIN_MENU; i++) {
+			EngineHost.Step(Dt);
+		}
+		e.guiController.shareMatch();
 		Assert.Equal(1, Everyplay.SharedCount);
-		Assert.Equal("POLAND - GERMANY", Everyplay.Metadata["teams"]);
+		Assert.Matches("^POLAND [1-9][0-9]* : [0-9]+ GERMANY$", (string)Everyplay.Metadata["teams"]);
 		Assert.False(e.replays.hasVideo());
 	}
 
@@ -141,21 +145,25 @@ public class MediaTests
 		g.frameRate = 10;
 		root.gameObject.SetActive(true);
 		int done = 0;
-		Func<float, bool, int> run = (seconds, capturing) => {
+		Action<float, bool> run = (seconds, capturing) => {
 			for (int i = (int)Math.Round(seconds / Dt); i > 0; i--) {
 				EngineHost.Step(Dt);
 				g.handleCapturing(capturing);
 			}
+		};
+		Func<int> write = () => {
 			g.setCapture(() => done++);
 			g.handleCapturing(false);
-			Assert.Equal(1, done);
-			done = 0;
 			return GifDecoder.ReadInfo(File.ReadAllBytes(g.getGifPath())).FrameCount;
 		};
-		Assert.Equal(4, run(1f, true));
+		run(1f, true);
+		Assert.Equal(4, write());
+		Assert.Equal(1, done);
 		string first = g.getGifPath();
-		EngineHost.Run(1f, Dt);
-		Assert.Equal(2, run(0.2f, true));
+		run(1f, false);
+		run(0.2f, true);
+		Assert.Equal(2, write());
+		Assert.Equal(2, done);
 		Assert.NotEqual(first, g.getGifPath());
 	}
 
@@ -255,16 +263,16 @@ public class MediaTests
 		rb.banners = new[] { T(root).gameObject, T(root).gameObject, T(root).gameObject };
 		root.gameObject.SetActive(true);
 		spin.setInitSpeed(0.125f);
-		EngineHost.Run(1.5f, Dt);
+		EngineHost.Run(1.3f, Dt);
 
-		Assert.Equal(10.5f, rot.transform.eulerAngles.y, 1);
+		Assert.Equal(9.1f, rot.transform.eulerAngles.y, 2);
 		Vector3 x = spin.transform.rotation * Vector3.right;
-		Assert.Equal(-0.707f, x.x, 2);
-		Assert.Equal(0.707f, x.y, 2);
-		Assert.Equal(-4f, tr.transform.position.x, 2);
-		// There and half way back; up to 1.2 and half way down.
-		Assert.Equal(1.5f, mv.transform.localPosition.x, 0.11f);
-		Assert.Equal(1.05f, sc.transform.localScale.x, 0.011f);
+		Assert.Equal(-0.454f, x.x, 2);
+		Assert.Equal(0.891f, x.y, 2);
+		Assert.Equal(-4.4f, tr.transform.position.x, 2);
+		// A leg (or a pass) takes 1 s: there and 0.3 of the way back; up to 1.2 and 0.3 down.
+		Assert.Equal(2.1f, mv.transform.localPosition.x, 2);
+		Assert.Equal(1.11f, sc.transform.localScale.x, 2);
 		Assert.Single(rb.banners, b => b.activeInHierarchy);
 	}
 

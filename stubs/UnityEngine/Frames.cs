@@ -107,7 +107,7 @@ namespace UnityEngine
 			Time.time = Time.deltaTime = 0;
 			frame = 0;
 			Physics.Reset ();
-			Input.EndFrame ();
+			Input.Reset ();
 			Resetting?.Invoke ();
 		}
 

@@ -43,6 +43,8 @@ namespace UnityEngine
 		}
 
 		internal static void EndFrame () { down = up = false; }
+
+		internal static void Reset () { held = down = up = false; mousePosition = Vector3.zero; }
 	}
 
 	public static class Screen
