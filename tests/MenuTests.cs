@@ -327,8 +327,10 @@ public class MenuTests : IDisposable
 		b[1].buyBut.Press();
 		Assert.Equal(3000, ps.getCurrentMoney());
 
-		// The next match: the user's keeper wears the chosen shirt, the computer's its own.
+		// The next match: the ball wears the chosen card, the user's keeper the chosen shirt, the
+		// computer's keeper its own.
 		MenuTaps.playMode(e, "friendly");
+		Assert.Equal(31, e.ball.GetComponentInChildren<Card>().cardId);
 		Assert.Equal(e.skinGenerator.goalKeeperSkins[1].shirtSkin.name, Shirt(e.environment.getPlayerTeam().getGoalKeeper()));
 		Team op = e.environment.getOpponentTeam();
 		Assert.Equal(op.goalKeeperShirt.name, Shirt(op.getGoalKeeper()));
