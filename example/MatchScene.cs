@@ -18,7 +18,7 @@ public static partial class MatchScene
 	const float BallReach = 0.16f;
 
 	// The menus' part (MenuScene.cs) fills the screens of the GUIController before the scene wakes.
-	static partial void buildMenus(GameEngine engine, GUIController gui, Transform root, Transform prefabs);
+	static partial void buildMenus(GameEngine e, GUIController gui, Transform root, Transform prefabs);
 
 	static Transform prefabs;
 
@@ -236,7 +236,6 @@ public static partial class MatchScene
 		e.cam.orthographicSize = e.defaultZoom;
 		e.followCamera = g.AddComponent<FollowCamera>();
 		e.followCamera.thisCamera = e.cam;
-		e.backgrounds = Add<SwitchObject>("Backgrounds", root, Vector3.zero);
 	}
 
 	#region PITCH
@@ -446,11 +445,13 @@ public static partial class MatchScene
 		new[] { "NIGERIA", "GHANA", "EGYPT", "CAMEROON" },
 	};
 
-	// Kit colours per team (home, away), plain figures rising a little down the list.
+	// Two continents of four teams and a background each. Kit colours per team (home, away), plain
+	// figures rising a little down the list.
 	static void buildTeams(GameEngine e, Transform root)
 	{
 		Color[] home = { Color.white, new Color(0.1f, 0.1f, 0.1f, 1f), Color.red, Color.blue, Color.green, Color.red, Color.red, Color.green };
 		e.continents = new List<ContinentTeams>();
+		e.backgrounds = Add<SwitchObject>("Backgrounds", root, Vector3.zero);
 		e.backgrounds.objects = new GameObject[continentNames.Length];
 		int id = 0;
 		for (int c = 0; c < continentNames.Length; c++) {

@@ -1,8 +1,8 @@
 // The user's hand: one finger on the screen, moved each frame before EngineHost.Step through
 // Input.SetPointer only. With the ball: press on the holder, drag behind him (the slingshot: the
-// shot goes the other way, twice as far) and let go. Against the ball: hold the finger on the
-// computer's holder, so the defender the user steers walks at him. In a shoot-out the user's
-// keeper dives for a tap left or right of the middle.
+// shot goes the other way, twice as far) and let go. Against the ball: after a moment, hold the
+// finger on the computer's holder, so the defender the user steers walks at him. In a shoot-out
+// the user's keeper dives for a tap left or right of the middle.
 using UnityEngine;
 
 public class UserPlayer
@@ -130,7 +130,7 @@ public class UserPlayer
 
 	protected Vector3 screen(Vector3 world)
 	{
-		// TEMP until the stub has Camera.WorldToScreenPoint: the orthographic projection.
+		// Where the orthographic camera shows the point (Camera.WorldToScreenPoint).
 		Camera c = engine.cam;
 		Vector3 l = c.transform.InverseTransformPoint(world);
 		return new Vector3((l.x / (c.orthographicSize * c.aspect) + 1) / 2 * Screen.width, (l.y / c.orthographicSize + 1) / 2 * Screen.height, l.z);

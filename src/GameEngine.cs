@@ -427,7 +427,11 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 			crosshair.reset(ball.transform.position);
 			environment.reinit(playerOwnsBall, goalKeeper);
 			followCamera.setZoomSize(defaultZoom);
-			followCamera.focusCenter(environment.boardCenter.position, focusSpeed);
+			if (goalKeeper) {
+				focusPlayerWithBall(environment.getPlayerWithBall());
+			} else {
+				followCamera.focusCenter(environment.boardCenter.position, focusSpeed);
+			}
 		}
 	}
 

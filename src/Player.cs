@@ -1304,7 +1304,7 @@ public class Player : MonoBehaviour {
 						currentTeam.handlePlayerGotBall(this);
 					}
 				}
-			} else if (collid.gameObject.layer == GameEngine.foulColliderLayer) {
+			} else if (collid.gameObject.layer == GameEngine.foulColliderLayer && currentTeam.isPlaying()) {
 
 				if (collid.transform.parent != this.transform && !ownsBall() && !isThrowingOut()) {
 					// Foul and slide colliders are expected two levels below the Player object.
