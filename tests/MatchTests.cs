@@ -6,24 +6,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-[Collection("Engine")]
-public class MatchTests : IDisposable
+public class MatchTests : EngineTest
 {
 	const float Dt = 1f / 30f;
-	// The host logs a script's exception and goes on, as Unity does: a test fails on any.
-	readonly TextWriter stderr = Console.Error;
-	readonly StringWriter errors = new StringWriter();
-
-	public MatchTests()
-	{
-		Console.SetError(errors);
-	}
-
-	public void Dispose()
-	{
-		Console.SetError(stderr);
-		Assert.Equal("", errors.ToString());
-	}
 
 	// A fresh scene and a friendly match started as the example starts it; the scene's fields
 	// may be set first.

@@ -7,8 +7,7 @@ using Sdcb.SimdCodecs.Gif;
 using UnityEngine;
 using Xunit;
 
-[Collection("Engine")]
-public class MediaTests
+public class MediaTests : EngineTest
 {
 	const float Dt = 1f / 30f;
 
@@ -39,7 +38,7 @@ public class MediaTests
 		return pool.GetComponentsInChildren<T>(true).Count(c => c.gameObject.activeInHierarchy == active);
 	}
 
-	// A friendly match through the engine with the user's taps and capturing on, run to the
+	// A friendly match through the menus with the user's taps and capturing on, run to the
 	// first shot, which then crosses the top goal line (GoalCollider's call); gives the kick-off
 	// and goal times. A full match to a goal takes too long and varies.
 	static GameEngine MatchToGoal(CaptureType type, out UserPlayer user, out float kickOff, out float goal)
@@ -52,8 +51,7 @@ public class MediaTests
 		e.replays.captureType = type;
 		EngineHost.Step(Dt);
 		e.playerStats.setCapturing(true);
-		ContinentTeams c = e.continents[0];
-		e.startMatch(c.teams[0], c.teams[1], GameType.FRIENDLY, 1f, 1f);
+		MenuTaps.playMode(e, "friendly");
 		kickOff = -1;
 		for (int i = 0; i < 30 * 20 && (e.getAimingPlayer() == null || e.ball.isOwned() || !e.environment.isPlaying()); i++) {
 			user.Step();

@@ -9,24 +9,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-[Collection("Engine")]
-public class MenuTests : IDisposable
+public class MenuTests : EngineTest
 {
 	const float Dt = MenuTaps.Dt;
-	// The host logs a script's exception and goes on, as Unity does: a test fails on any.
-	readonly TextWriter stderr = Console.Error;
-	readonly StringWriter errors = new StringWriter();
-
-	public MenuTests()
-	{
-		Console.SetError(errors);
-	}
-
-	public void Dispose()
-	{
-		Console.SetError(stderr);
-		Assert.True(errors.ToString() == "", errors.ToString());
-	}
 
 	static string NewPrefs()
 	{
