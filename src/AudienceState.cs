@@ -3,6 +3,4 @@
 /// </summary>
 public enum AudienceState : int {
 	NORMAL = 0,
-	CHEERING = 1,
-	DISAPPOINTED = 2,
 }

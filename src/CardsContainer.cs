@@ -11,7 +11,7 @@ public class CardsContainer : MonoBehaviour {
 
 	void Awake() {
 		instance = this;
-		// Loads at once when PlayerStats is ready; otherwise the engine calls init after loadPrefs.
+		// PlayerStats is ready once the engine's Awake, which runs first, has loaded the prefs.
 		if(PlayerStats.getInstance() != null) {
 			init();
 		}

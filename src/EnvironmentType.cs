@@ -3,5 +3,4 @@
 /// </summary>
 public enum EnvironmentType : int {
 	MATCH = 0,
-	TUTORIAL = 1,
 }

@@ -241,7 +241,7 @@ public class GUIController : MonoBehaviour {
 		// Only the cup groups and the friendly may end in a draw.
 		winnerNeeded = mode == GameType.ARCADE || (mode == GameType.CUP && knockout != null);
 		showScreen(GameScreenType.IN_GAME, string.Empty);
-		engine.startMatch(playerTeam, opponentTeam, mode, difficulty, difficulty, winnerNeeded);
+		engine.startMatch(playerTeam, opponentTeam, difficulty, difficulty, winnerNeeded);
 	}
 
 	protected float getDifficulty() {

@@ -53,13 +53,11 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 	public int penaltiesInRound = 5;
 
 	protected GameState state;
-	protected GameType gameType;
 	protected TimePhase timePhase;
 	protected float phaseStart;
 	protected bool needsWinner;
 	protected Team playerTeam, opponentTeam;
 	protected Player aimingPlayer;
-	protected TeamHandler aimingHandler;
 	protected Player movablePlayer;
 	protected bool waitingForShot;
 	protected bool penaltyGoalieInput;
@@ -92,10 +90,9 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 	/// The menus call this once both teams and their kits are chosen. A friendly match may end in a
 	/// draw; a match that needs a winner goes on to extra time and penalties.
 	/// </summary>
-	public void startMatch(Team player, Team opponent, GameType type, float minDifficulty, float maxDifficulty, bool winnerNeeded = false) {
+	public void startMatch(Team player, Team opponent, float minDifficulty, float maxDifficulty, bool winnerNeeded = false) {
 		playerTeam = player;
 		opponentTeam = opponent;
-		gameType = type;
 		needsWinner = winnerNeeded;
 		state = GameState.WAITING_FOR_START;
 		aimingPlayer = null;
@@ -316,7 +313,6 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 
 	protected void startAim(Player holder, TeamHandler handler) {
 		aimingPlayer = holder;
-		aimingHandler = handler;
 		holder.setAiming();
 		crosshair.startAiming(handler.getAimStart(holder), holder.transform, holder.getTeam().isPlayer());
 	}
@@ -581,7 +577,7 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 	/// <summary>
 	/// The continent whose list holds the team, or ALL for a team of no continent.
 	/// </summary>
-	public int getContinentIndex(Team t) {
+	protected int getContinentIndex(Team t) {
 		for (int i = 0; i < continents.Count; i++) {
 			if (continents[i].teams.Contains(t)) {
 				return i;

@@ -77,10 +77,6 @@ public class Team : MonoBehaviour {
 		currentMovable = null;
 	}
 
-	public GeneralEnvironment getEnvironment() {
-		return environment;
-	}
-
 	public TeamSide getSide() {
 		return side;
 	}
@@ -106,10 +102,6 @@ public class Team : MonoBehaviour {
 
 	public void setShirtIndex(int i) {
 		shirtIndex = i;
-	}
-
-	public int getShirtIndex() {
-		return shirtIndex;
 	}
 
 	#region PLAYERS

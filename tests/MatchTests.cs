@@ -18,7 +18,7 @@ public class MatchTests : EngineTest
 		setUp?.Invoke(e);
 		EngineHost.Step(Dt);
 		ContinentTeams c = e.continents[continent];
-		e.startMatch(c.teams[0], c.teams[1], GameType.FRIENDLY, difficulty, difficulty, winner);
+		e.startMatch(c.teams[0], c.teams[1], difficulty, difficulty, winner);
 		return e;
 	}
 

@@ -11,7 +11,7 @@ using UnityEngine;
 
 public class CaptureTheGIF : MonoBehaviour
 {
-	public enum PaletteMode { EveryFrame = 0, FirstFrame = 1 }
+	public enum PaletteMode { EveryFrame = 0 }
 
 	static CaptureTheGIF instance;
 

@@ -10,9 +10,6 @@ using System.Reflection;
 namespace UnityEngine
 {
 	[AttributeUsage (AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
-
-	[AttributeUsage (AttributeTargets.Field)]
 	public sealed class RangeAttribute : Attribute
 	{
 		public RangeAttribute (float min, float max) { }
@@ -31,7 +28,6 @@ namespace UnityEngine
 		static bool Alive (Object o) { return !ReferenceEquals (o, null) && !o.destroyed; }
 		public static bool operator == (Object a, Object b) { return Alive (a) || Alive (b) ? ReferenceEquals (a, b) : true; }
 		public static bool operator != (Object a, Object b) { return !(a == b); }
-		public static implicit operator bool (Object o) { return Alive (o); }
 
 		public static T Instantiate<T> (T original) where T : Object
 		{
@@ -96,7 +92,7 @@ namespace UnityEngine
 
 		static readonly Dictionary<Type, List<FieldInfo>> fieldCache = new Dictionary<Type, List<FieldInfo>> ();
 
-		// Unity's rule: public or [SerializeField] fields of serializable kinds; engine components keep
+		// Unity's rule: public fields of serializable kinds; engine components keep
 		// all their state except what is marked [NonSerialized].
 		static List<FieldInfo> SerializedFields (Type type)
 		{
@@ -105,7 +101,7 @@ namespace UnityEngine
 			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (!f.IsDefined (typeof(NonSerializedAttribute), false) && !f.IsInitOnly && Serializable (f.FieldType)
-						&& (f.IsPublic || f.IsDefined (typeof(SerializeField), false) || t.Namespace == "UnityEngine"))
+						&& (f.IsPublic || t.Namespace == "UnityEngine"))
 						list.Add (f);
 			return fieldCache[type] = list;
 		}
