@@ -639,6 +639,17 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 		});
 	}
 
+	/// <summary>
+	/// The shop's reward button: a watched video unlocks the card shown.
+	/// </summary>
+	public void watchVideoForCard() {
+		RewardedVideo.Show(watched => {
+			if (watched) {
+				guiController.shopScreen.unlockCurrentCard();
+			}
+		});
+	}
+
 	public void onMoneyAdded(int val) {
 		playerStats.increaseMoney(val);
 		guiController.updateMoney();

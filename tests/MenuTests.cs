@@ -279,7 +279,12 @@ public class MenuTests : EngineTest
 		CardContainer golden = (CardContainer)shop.cardsBar.flags[1];
 		Assert.Equal("?", shop.descriptionLabel.Text);
 		Assert.True(golden.lockObj.activeInHierarchy && shop.rewardButton.activeInHierarchy);
-		shop.unlockCurrentCard();
+		// The reward button: an unwatched video leaves the card locked, a watched one unlocks it.
+		e.watchVideoForCard();
+		Assert.True(golden.lockObj.activeInHierarchy);
+		RewardedVideo.SetWatched(true);
+		e.watchVideoForCard();
+		RewardedVideo.SetWatched(false);
 		Assert.Equal("GOLDEN BALL", shop.descriptionLabel.Text);
 		Assert.False(golden.lockObj.activeInHierarchy);
 		Assert.True(shop.selectButton.activeInHierarchy);
