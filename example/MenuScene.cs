@@ -84,9 +84,8 @@ public static partial class MatchScene
 		}
 		tw.towerOfFame = tower;
 		tw.initialTowerPos = T("towerStart", w, 0, -3, 0);
-		tw.higlightObject = Sprite("highlight", w, Color.red).gameObject;
-		tw.higlightObject.transform.localPosition = new Vector3(0, -3, 0);
-		tw.flagPosition = T("userFlag", w, -1.5f, -3, 0);
+		tw.higlightObject = Sprite("highlight", tower.transform, Color.red).gameObject;
+		tw.flagPosition = T("userFlag", tw.higlightObject.transform, -1.5f, 0, 0);
 		tw.flagContainer = flag;
 		gui.towerScreen = tw;
 
@@ -175,12 +174,15 @@ public static partial class MatchScene
 		return t;
 	}
 
-	// A scrolled bar on the touch layer: FlagsBar gives its containers the bar's layer and colliders.
+	// A scrolled bar on the touch layer: its background is the touch area, one collider that spans
+	// the screen's width and stays while the containers move.
 	static FlagsBar Bar(string name, Transform parent, float y, ObjectContainer container)
 	{
 		FlagsBar b = Make(name, parent, new Vector3(0, y, 0), BarLayer).AddComponent<FlagsBar>();
 		b.containerPrefab = container;
 		b.background = Sprite("background", b.transform, Color.white);
+		b.background.gameObject.layer = BarLayer;
+		Box(b.background.gameObject, Vector3.zero, new Vector3(18, b.spacing, 1));
 		return b;
 	}
 

@@ -24,14 +24,14 @@ public static class MenuTaps
 
 	/// <summary>
 	/// A finger on the selected container drags the bar n places toward the later ones (n = 0 is
-	/// a tap on it), lets go, and the bar settles.
+	/// a tap on it) over the given frames, lets go, and the bar settles.
 	/// </summary>
-	public static void drag(GameEngine e, FlagsBar bar, int n)
+	public static void drag(GameEngine e, FlagsBar bar, int n, int frames = 8)
 	{
 		Vector3 from = bar.flags[bar.getSelectedIndex()].transform.position;
 		Vector3 to = from - bar.transform.rotation * Vector3.right * (n * bar.spacing);
-		for (int i = 0; i <= 8; i++) {
-			Input.SetPointer(screen(e.cam, Vector3.Lerp(from, to, i / 8f)), true);
+		for (int i = 0; i <= frames; i++) {
+			Input.SetPointer(screen(e.cam, Vector3.Lerp(from, to, (float)i / frames)), true);
 			EngineHost.Step(Dt);
 		}
 		Input.SetPointer(screen(e.cam, to), false);

@@ -34,10 +34,6 @@ public class FlagsBar : MonoBehaviour {
 			ObjectContainer cont = (ObjectContainer)Instantiate(containerPrefab);
 			cont.initFromPrefab(objs[i].obj, objs[i].objId);
 			cont.transform.parent = transform;
-			// ScrolledBarsInputHandler takes a hit collider whose parent is the bar, so each
-			// container carries its own collider on the bar's layer.
-			cont.gameObject.layer = gameObject.layer;
-			cont.gameObject.AddComponent<BoxCollider>().size = new Vector3(spacing,spacing,1);
 			flags.Add(cont);
 		}
 		if(background != null) {

@@ -295,10 +295,10 @@ public class GUIController : MonoBehaviour {
 		engine.shareReplay(lastStats);
 	}
 
-	protected void showEnd(MatchStats stats) {
+	protected void showEnd(MatchStats stats, bool runLost = false) {
 		endResult.init(stats.playerTeam.flagPrefab, stats.opponentTeam.flagPrefab, stats.shotGoals, stats.lostGoals, true);
 		string title = stats.playerWon ? "YOU WON" : (stats.shotGoals == stats.lostGoals && !winnerNeeded ? "DRAW" : "YOU LOST");
-		showScreen(GameScreenType.END_SCREEN, title);
+		showScreen(GameScreenType.END_SCREEN, runLost ? "YOU LOST" : title);
 	}
 
 	protected void showWinner(Trophy trophy) {
@@ -440,7 +440,8 @@ public class GUIController : MonoBehaviour {
 		}
 
 		if(knockout != null && !knockout.Contains(playerTeam)) {
-			showEnd(stats);
+			// Out of the cup: the run is lost, whatever the last match gave.
+			showEnd(stats, true);
 		}
 		else if(knockout != null && knockout.Count == 1) {
 			// The trophies dictionary: continent index -> cups won there.

@@ -30,6 +30,8 @@ public class TowerFameScreen : GameScreen {
     public void init(List<Team> teams,Team playerTeam){
         towerOfFame.init(teams);
         towerOfFame.transform.position = initialTowerPos.position;
+        if(flag1 != null)
+            Destroy(flag1);
         flag1 = (GameObject)Instantiate(flagContainer);
         flag1.GetComponent<FlagContainer>().initFromPrefab(playerTeam.flagPrefab, 0);
         flag1.transform.position = flagPosition.position;

@@ -97,11 +97,12 @@ public class MenuTests : EngineTest
 		Assert.True(e.backgrounds.objects[1].activeInHierarchy && !e.backgrounds.objects[0].activeInHierarchy);
 		Assert.True(ts.switchObject.objects[1].activeInHierarchy);
 		Assert.Equal(e.continents[1].teams.Select(t => t.teamId), Ids(ts.bar));
-		// A finger drags the bar two flags on; the bar settles with the third in the middle.
-		MenuTaps.drag(e, ts.bar, 2);
-		Assert.Equal(2, ts.bar.getSelectedIndex());
-		Assert.Equal(0f, ts.bar.flags[2].transform.localPosition.x, 2);
-		Team t2 = e.continents[1].teams[2];
+		// A quick swipe from the first flag, three flags in 0.2 s (a flag a frame, off the flag under
+		// the finger); the bar settles with the fourth in the middle.
+		MenuTaps.drag(e, ts.bar, 3, 6);
+		Assert.Equal(3, ts.bar.getSelectedIndex());
+		Assert.Equal(0f, ts.bar.flags[3].transform.localPosition.x, 2);
+		Team t2 = e.continents[1].teams[3];
 		TeamStatsObject st = ts.teamStats;
 		Assert.Equal(t2.teamName, st.teamName.Text);
 		Assert.Equal(FlagOf(t2), Flag(st));
@@ -110,7 +111,7 @@ public class MenuTests : EngineTest
 		Assert.Equal(t2.getGoalKeeperStats(true) * st.goalKeeperStripe.initialWidth, st.goalKeeperStripe.stripe.width, 4);
 		// The arrow back one flag, and the team under the bar is the one confirmed.
 		ts.swipeRight();
-		Team t1 = e.continents[1].teams[1];
+		Team t1 = e.continents[1].teams[2];
 		Assert.Equal(t1.teamName, st.teamName.Text);
 		Assert.Equal(t1.getDefenseStats(true) * st.defenseStripe.initialWidth, st.defenseStripe.stripe.width, 4);
 		gui.confirmTeam();
@@ -198,9 +199,11 @@ public class MenuTests : EngineTest
 		Team me = MenuTaps.pickTeam(e, 0, 0);
 		gui.confirmTeam();
 		gui.confirmShirt();
-		Weaken(e.continents[0].teams.Skip(1));
+		Weaken(e.continents.SelectMany(c => c.teams).Where(t => t != me));
 		TowerFameScreen tw = gui.towerScreen;
 		TowerCell[] cells = tw.towerOfFame.GetComponentsInChildren<TowerCell>();
+		Transform hl = tw.higlightObject.transform;
+		Vector3 flagSpot = hl.GetComponentInChildren<FlagContainer>().transform.position - hl.position;
 		// One cell per other team of every continent, in order.
 		Assert.Equal(e.continents.SelectMany(c => c.teams).Where(t => t != me).Select(FlagOf), cells.Select(Flag));
 		gui.playNextMatch();
@@ -210,7 +213,7 @@ public class MenuTests : EngineTest
 		Assert.True(cells[0].frontCell.activeInHierarchy && !cells[1].frontCell.activeInHierarchy);
 		Assert.Equal(1, tw.towerOfFame.getCurrentMatchIndex());
 		MenuTaps.wait(1.5f);
-		Assert.True(Vector3.Distance(cells[1].flagPosition.position, tw.higlightObject.transform.position) < 0.01f);
+		Assert.True(Vector3.Distance(cells[1].flagPosition.position, hl.position) < 0.01f);
 		gui.playNextMatch();
 		Assert.Equal(e.continents[0].teams[2].teamName, gui.vsScreen.topTeamName.Text);
 		MenuTaps.wait(gui.vsTime + 0.5f);
@@ -218,6 +221,27 @@ public class MenuTests : EngineTest
 		Assert.Equal(e.playerStats.getArcadeDifficulty(0), first.difficulty, 4);
 		Assert.Equal(e.playerStats.getArcadeDifficulty(1), second, 4);
 		Assert.True(second > first.difficulty);
+		// Up the tower, which moves down from the fourth cell on: the highlight keeps to the cell.
+		for (int k = 2; k <= 4; k++) {
+			Play(e);
+			Assert.True(tw.isVisible(), "the user lost the tower's match " + k);
+			MenuTaps.wait(1.5f);
+			Assert.True(Vector3.Distance(cells[k].flagPosition.position, hl.position) < 0.01f, "highlight off cell " + k);
+			if (k < 4) {
+				gui.playNextMatch();
+			}
+		}
+		// A second run: the highlight back on the first cell, with the new team's flag alone, on
+		// its spot.
+		gui.startArcade();
+		Team other = MenuTaps.pickTeam(e, 1, 1);
+		gui.confirmTeam();
+		gui.confirmShirt();
+		MenuTaps.wait(1.5f);
+		cells = tw.towerOfFame.GetComponentsInChildren<TowerCell>();
+		Assert.True(Vector3.Distance(cells[0].flagPosition.position, hl.position) < 0.01f);
+		Assert.Equal(new[] { FlagOf(other) }, hl.GetComponentsInChildren<FlagContainer>().Select(Flag));
+		Assert.True(Vector3.Distance(flagSpot, hl.GetComponentInChildren<FlagContainer>().transform.position - hl.position) < 0.01f);
 	}
 
 	[Fact]
@@ -428,6 +452,23 @@ public class MenuTests : EngineTest
 		}
 		Assert.Equal(new[] { "3", "1", "1", "1", "4", "3", "+1", "4" }, Row(a, true));
 		Assert.Equal(new[] { "1", "0", "0", "1", "0", "2", "-2", "0" }, Row(b, false));
+	}
+
+	[Fact]
+	public void Rule_Cup_KnockedOutInTheGroups_TheRunEndsLost()
+	{
+		GameEngine e = Scene();
+		GUIController gui = e.guiController;
+		gui.startCup();
+		gui.confirmTeam();
+		gui.confirmShirt();
+		List<Team> teams = e.continents[0].teams;
+		// Two heavy defeats, then a win: the two winners stay ahead, and the user is out.
+		foreach (int[] r in new[] { new[] { 0, 5 }, new[] { 0, 5 }, new[] { 1, 0 } }) {
+			gui.onMatchEnded(new MatchStats { playerTeam = teams[0], opponentTeam = teams[1], shotGoals = r[0], lostGoals = r[1], playerWon = r[0] > r[1] });
+		}
+		Assert.True(gui.endScreen.isVisible());
+		Assert.Equal("YOU LOST", gui.topBar.getTitle());
 	}
 
 	[Fact]
