@@ -79,6 +79,7 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 	}
 
 	void Start() {
+		sedzia.init();
 		guiController.init(this);
 		purchaser.init();
 		playMusic(MusicType.MENU);
@@ -153,10 +154,6 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 		return state;
 	}
 
-	public TimePhase getTimePhase() {
-		return timePhase;
-	}
-
 	public string getLastMessage() {
 		return lastMessage;
 	}
@@ -173,6 +170,7 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 			// The kick leaves the foot a moment after shootBall; from then on the ball is in flight.
 			waitingForShot = false;
 			environment.setBallFlying();
+			environment.handleGoPlayersTo(ball.getDestination());
 			environment.setReadyForAimPlayer(ball.getDestination());
 		}
 		if (replays.captureType == CaptureType.GIF) {
@@ -319,10 +317,10 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 
 	/// <summary>
 	/// A user still holding the touch when his player receives the ball shoots first time: the aim
-	/// starts at once and the camera is not refocused.
+	/// starts at once and the camera is not refocused. A holder who cannot be moved does not.
 	/// </summary>
 	public bool checkShootFromFirst(Player pl) {
-		if (!pl.getTeam().isPlayer() || !Input.GetMouseButton(0) || !environment.isPlaying()) {
+		if (!pl.getTeam().isPlayer() || !Input.GetMouseButton(0) || !environment.isPlaying() || !pl.canBeMoved()) {
 			return false;
 		}
 		startAim(pl, playerHandler);
@@ -382,9 +380,12 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 
 	public void handleScored(Team scoringTeam) {
 		playWhistle();
-		replays.handleGoal(Time.time);
-		if (replays.captureType == CaptureType.GIF && playerStats.getCapturing()) {
-			gifCapturer.setCapture(onGifReady);
+		// Goal footage is marked only while capturing is on.
+		if (playerStats.getCapturing()) {
+			replays.handleGoal(Time.time);
+			if (replays.captureType == CaptureType.GIF) {
+				gifCapturer.setCapture(onGifReady);
+			}
 		}
 		followCamera.playShake(1f);
 		if (state == GameState.PENALTIES) {

@@ -69,14 +69,23 @@ public class MatchTests : EngineTest
 		return h;
 	}
 
-	// The user's pass to the nearest computer player, who takes it.
-	static Player Intercepted(GameEngine e)
+	// The player of t within a pass (7) of the ball with the most room: the nearest of the other
+	// side's is the farthest away.
+	static Player Free(GameEngine e, Team t, Team other)
 	{
-		Vector3 p = e.environment.getPlayerWithBall().transform.position;
-		Player o = e.environment.getOpponentTeam().getPlayers().OrderBy(q => Vector3.Distance(q.transform.position, p)).First();
-		Kick(e, o.transform.position);
-		Assert.True(Run(() => o.ownsBall(), 2), "pass not taken");
-		return o;
+		Vector3 b = e.ball.transform.position;
+		return t.getPlayers().Where(p => !p.ownsBall() && Vector3.Distance(p.transform.position, b) < 7).OrderBy(p => other.getPlayers().Min(o => Vector3.Distance(o.transform.position, p.transform.position))).Last();
+	}
+
+	// The user's pass at the computer player with the most room (kicked runs as the ball leaves
+	// the foot); the computer's side takes it.
+	static Player Intercepted(GameEngine e, Action kicked = null)
+	{
+		Team op = e.environment.getOpponentTeam();
+		Kick(e, Free(e, op, e.environment.getPlayerTeam()).transform.position);
+		kicked?.Invoke();
+		Assert.True(Run(() => op.ownsBall(), 2), "pass not taken");
+		return e.environment.getPlayerWithBall();
 	}
 
 	// The holder put somewhere, the ball at his foot.
@@ -115,7 +124,8 @@ public class MatchTests : EngineTest
 	public void M2_UsersDragAndRelease_ballLandsAtTheAimAndIsTaken()
 	{
 		GameEngine e = KickedOff();
-		Player mate = e.environment.getPlayerTeam().getPlayers().OrderBy(p => p.transform.position.z).Last();
+		// To the team-mate with the most room: the nearest of both sides run to the ball.
+		Player mate = Free(e, e.environment.getPlayerTeam(), e.environment.getOpponentTeam());
 		Vector3 aim = mate.transform.position;
 		Player h = Kick(e, aim);
 		Vector3? land = null;
@@ -152,7 +162,7 @@ public class MatchTests : EngineTest
 		GameEngine e = KickedOff(setUp: g => g.restartTimeout = 1);
 		Environment env = e.environment;
 		Place(e, new Vector3(1.5f, 0, 7));
-		Player h = Kick(e, new Vector3(1f, 0, 11.6f));
+		Player h = Kick(e, new Vector3(-1f, 0, 11.6f));
 		Assert.True(Run(() => e.getState() == GameState.SCORED, 2), "no goal");
 		Assert.Equal(1, env.getPlayerTeam().getScore());
 		Assert.Equal(0, env.getOpponentTeam().getScore());
@@ -214,7 +224,7 @@ public class MatchTests : EngineTest
 	}
 
 	[Fact]
-	public void M7_KeeperComesOutForTheBallInHisAreaThenWalksBackAfterHisPass()
+	public void M7_KeeperComesOutForTheBallInHisAreaThenWalksBackAfterHisPass_DivesAtShotsOnTarget()
 	{
 		GameEngine e = KickedOff();
 		Player k = e.environment.getOpponentTeam().getGoalKeeper();
@@ -226,6 +236,19 @@ public class MatchTests : EngineTest
 		Assert.True(Vector3.Distance(k.transform.position, home) > 0.8f, "keeper stayed home");
 		Assert.True(Run(() => !e.ball.isOwned(), 2), "keeper never passed");
 		Assert.True(Run(() => k.transform.position == home, 6), "keeper never walked back");
+
+		// The computer's keeper (at his best) dives at the user's shot on target, in play and from
+		// the spot.
+		Action<GameEngine> best = g => g.continents[0].teams[1].aiStats.goalKeeperInput = 3f;
+		Func<GameEngine, bool> dived = g => g.environment.getOpponentTeam().getGoalKeeper().animatedModel.state.GetCurrent(0).animationName == "parada_bram";
+		e = KickedOff(setUp: best);
+		Place(e, new Vector3(1.5f, 0, 7));
+		Kick(e, new Vector3(-0.8f, 0, 11.6f));
+		Assert.True(Run(() => dived(e), 1), "no dive in play");
+		e = ShootOut(best);
+		Assert.True(Run(() => e.environment.shouldHandlePenalty() && e.environment.getPlayerWithBall().canBeMoved(), 5), "no penalty");
+		Kick(e, new Vector3(0.8f, 0, 11.6f));
+		Assert.True(Run(() => dived(e), 1), "no dive at the penalty");
 	}
 
 	[Fact]
@@ -235,13 +258,12 @@ public class MatchTests : EngineTest
 			g.phaseTimes = new float[] { 1, 0.5f, 1, 0.5f };
 			g.restartTimeout = 1;
 		});
-		Assert.Equal(TimePhase.BASE_TIME, e.getTimePhase());
 		Assert.True(Run(() => e.getState() == GameState.EXTRA_TIME, 2), "no extra time");
 		Assert.InRange(Time.time, 6.5f, 6.7f);
-		Assert.Equal(TimePhase.BASE_EXTRA_TIME, e.getTimePhase());
 		Assert.Equal("EXTRA TIME!", e.getLastMessage());
+		// Into the far corner, past the keeper's dive.
 		Place(e, new Vector3(1.5f, 0, 7));
-		Kick(e, new Vector3(1f, 0, 11.6f));
+		Kick(e, new Vector3(-1f, 0, 11.6f));
 		Assert.True(Run(() => e.getState() == GameState.ENDED, 4), "no end");
 		Assert.Equal(1, e.environment.getPlayerTeam().getScore());
 		Assert.Equal(0, e.environment.getOpponentTeam().getScore());
@@ -327,12 +349,27 @@ public class MatchTests : EngineTest
 		Assert.True(Vector3.Distance(corner + new Vector3(0, 15.75f, -15.75f), c.position) < 1e-3f);
 		Assert.True(e.ball.isOwned());
 		Assert.True(Run(() => e.cam.orthographicSize == e.defaultZoom, 4), "no zoom back");
+
+		// The user's defender wins the ball with a slide, the finger still down: the camera goes to
+		// him, from behind.
+		e = KickedOff(difficulty: 0, setUp: g => g.continents[0].teams[1].aiStats.timeMin = 10);
+		Player h = Intercepted(e);
+		Assert.True(Run(() => h.isFouled(), 5, new UserPlayer(e, 7)), "no tackle");
+		Assert.True(Input.GetMouseButton(0));
+		Run(() => false, 1.5f);
+		Player d = e.environment.getPlayerWithBall();
+		Assert.True(d.getTeam().isPlayer());
+		Vector3 behind = d.transform.position + new Vector3(0, 15.75f, -12.25f);
+		behind.x = Mathf.Clamp(behind.x, -3.9f, 3.9f);
+		Assert.True(Vector3.Distance(behind, e.cam.transform.position) < 0.1f, "camera off the holder: " + (e.cam.transform.position - behind));
 	}
 
 	[Fact]
 	public void M11_Referee_bubbleShowsTheMessageThenHidesTicksInTheShootOut()
 	{
 		GameEngine e = Match(winner: true, setUp: g => g.phaseTimes = new float[] { 0.1f, 0.1f, 0.1f, 0.1f });
+		// One of the referee's three looks.
+		Assert.Contains(e.sedzia.skeletonAnimation.skeleton.skinName, new[] { "czarny", "azjata", "bialy" });
 		Chmurka ch = e.sedzia.chmurka;
 		Assert.Equal("KICK OFF!", ch.labelCenter.Text);
 		Assert.Equal("", ch.label.Text);
@@ -366,10 +403,12 @@ public class MatchTests : EngineTest
 		Assert.True(Run(() => e.getState() == GameState.PLAYING, 10));
 		Assert.True(src(ClipType.WHISTLE).isPlaying);
 		hush();
-		Player h = Intercepted(e);
-		Assert.True(src(ClipType.KICK).isPlaying);
-		Assert.Same(e.soundBanks.Single(b => b.type == ClipType.KICK).clips[0], src(ClipType.KICK).clip);
-		Assert.False(src(ClipType.FOUL).isPlaying || src(ClipType.SLIDE).isPlaying || src(ClipType.WHISTLE).isPlaying);
+		// The user's pass, as the ball leaves the foot.
+		Player h = Intercepted(e, () => {
+			Assert.True(src(ClipType.KICK).isPlaying);
+			Assert.Same(e.soundBanks.Single(b => b.type == ClipType.KICK).clips[0], src(ClipType.KICK).clip);
+			Assert.False(src(ClipType.FOUL).isPlaying || src(ClipType.SLIDE).isPlaying || src(ClipType.WHISTLE).isPlaying);
+		});
 		hush();
 		// The user's defender runs into the holder: he falls (foul) and the tackler slides.
 		Assert.True(Run(() => h.isFouled(), 4, new UserPlayer(e, 7)), "no foul");

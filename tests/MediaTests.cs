@@ -38,10 +38,10 @@ public class MediaTests : EngineTest
 		return pool.GetComponentsInChildren<T>(true).Count(c => c.gameObject.activeInHierarchy == active);
 	}
 
-	// A friendly match through the menus with the user's taps and capturing on, run to the
+	// A friendly match through the menus with the user's taps and capturing on (or off), run to the
 	// first shot, which then crosses the top goal line (GoalCollider's call); gives the kick-off
 	// and goal times. A full match to a goal takes too long and varies.
-	static GameEngine MatchToGoal(CaptureType type, out UserPlayer user, out float kickOff, out float goal)
+	static GameEngine MatchToGoal(CaptureType type, out UserPlayer user, out float kickOff, out float goal, bool capturing = true)
 	{
 		// The last test's finger stays on the screen through EngineHost.Reset: lift it.
 		Input.SetPointer(Vector3.zero, false);
@@ -50,7 +50,7 @@ public class MediaTests : EngineTest
 		e.phaseTimes = new float[] { 10f, 1f, 5f, 1f };
 		e.replays.captureType = type;
 		EngineHost.Step(Dt);
-		e.playerStats.setCapturing(true);
+		e.playerStats.setCapturing(capturing);
 		MenuTaps.playMode(e, "friendly");
 		kickOff = -1;
 		for (int i = 0; i < 30 * 20 && (e.getAimingPlayer() == null || e.ball.isOwned() || !e.environment.isPlaying()); i++) {
@@ -89,6 +89,9 @@ public class MediaTests : EngineTest
 		e.guiController.shareMatch();
 		Assert.Equal(1, Everyplay.SharedCount);
 		Assert.Matches("^POLAND [1-9][0-9]* : [0-9]+ GERMANY$", (string)Everyplay.Metadata["teams"]);
+		Assert.False(e.replays.hasVideo());
+		// With capturing off a goal marks no footage: the end screen has nothing to share.
+		e = MatchToGoal(CaptureType.EVERYPLAY, out _, out _, out _, false);
 		Assert.False(e.replays.hasVideo());
 	}
 

@@ -28,11 +28,12 @@ public class MenuTests : EngineTest
 		return e;
 	}
 
-	// Scene data of a weak computer side (wild aim, soft shots, a keeper who saves little), so the
-	// user's wins the modes go on with come within short matches.
+	// Scene data of a weak computer side (wild aim, soft shots, slow players, a keeper who saves
+	// little), so the user's wins the modes go on with come within short matches.
 	static void Weaken(IEnumerable<Team> teams)
 	{
 		foreach (Team t in teams) {
+			t.aiStats.playerSpeed = 1f;
 			t.aiStats.randomnessFactor = 4f;
 			t.aiStats.shootStrength = 2f;
 			t.aiStats.goalKeeperInput = 0f;
