@@ -309,7 +309,7 @@ public class Ball : MonoBehaviour
 		checkShootingEnd ();
 		
 		if (owned) {
-			if (transform.position != destPosition) {
+			if (transform.position != destTransform.position) {
 				// This moves a fraction of the remaining gap each frame, so the ball eases toward
 				// the holder's ball point rather than snapping to it.
 				transform.position = Vector3.Lerp (transform.position, destTransform.position, Time.deltaTime * ownSpeed);

@@ -919,9 +919,8 @@ public class Environment : PlayersEnvironment
     protected List<Player> randomize(List<Player> ls) {
         List<Player> res = new List<Player>();
         while (ls.Count > 0) {
-            // Random.value can return 1.0, which would make ind equal ls.Count and throw;
-            // otherwise ind stays within 0..Count-1.
-            int ind = (int)(Random.value * ls.Count);
+            // Random.value can return 1.0, so ind is held at Count-1 at most.
+            int ind = (int)Mathf.Min(Random.value * ls.Count, ls.Count - 1);
             res.Add(ls[ind]);
             ls.RemoveAt(ind);
         }

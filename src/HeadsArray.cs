@@ -7,11 +7,11 @@ public class HeadsArray : MonoBehaviour
 
 
     /// <summary>
-    /// Random.value can return 1, in which case the index would equal the array length.
+    /// Random.value can return 1, so the index is held below the array length.
     /// </summary>
     public ElementSkin getRandomSkin()
     {
-        int index = (int)(Random.value * elems.Length);
+        int index = (int)Mathf.Min(Random.value * elems.Length, elems.Length - 1);
         return elems[index];
     }
 

@@ -230,6 +230,7 @@ public class Player : MonoBehaviour {
 		GameObject trace = (GameObject)GameObject.Instantiate(pref);
 		trace.transform.parent = traceLocation;
 		trace.transform.localPosition = Vector3.zero;
+		currentTrace = trace;
 		GameObject.Destroy(trace, traceTimeout);
 	}
 
@@ -463,9 +464,8 @@ public class Player : MonoBehaviour {
 	}
 
 	protected string getRandomAnimation(string[] array) {
-		// Random.value can return 1.0, which gives index array.Length. With two animations that is
-		// an index of 2.
-		int ind = (int)(Random.value * array.Length);
+		// Random.value can return 1.0, so the index is held at array.Length - 1.
+		int ind = (int)Mathf.Min(Random.value * array.Length, array.Length - 1);
 		return array[ind];
 	}
 	#endregion
@@ -979,13 +979,6 @@ public class Player : MonoBehaviour {
 			transform.position = Vector3.Lerp(startPos, destPos, moveTime);
 			if(moveTime >= 1f) {
 
-				if(runType == RunToSpotType.TO_BALL || runType == RunToSpotType.SHIFT || 
-					runType == RunToSpotType.ATTACK || runType == RunToSpotType.GOALKEEPING) {
-					if(this.isGoalKeeper()) {
-						scheduledBack();
-					}
-				}
-                
 				// After scoring, fouls or dives, only the running flag is cleared, so celebration,
 				// fall or dive animations aren't replaced by idle.
 				if(!scored && !isFouled() && runType != RunToSpotType.GOALKEEPING) {
@@ -993,6 +986,13 @@ public class Player : MonoBehaviour {
 				}
 				else {
 					running = false;
+				}
+
+				if(runType == RunToSpotType.TO_BALL || runType == RunToSpotType.SHIFT || 
+					runType == RunToSpotType.ATTACK || runType == RunToSpotType.GOALKEEPING) {
+					if(this.isGoalKeeper()) {
+						scheduledBack();
+					}
 				}
 					
 				if(runType == RunToSpotType.SLIDE) {

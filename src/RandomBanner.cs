@@ -7,7 +7,7 @@ public class RandomBanner : MonoBehaviour {
 
     public GameObject[] banners;
 	void Start () {
-        int i = (int)(Random.value * banners.Length);
+        int i = (int)Mathf.Min(Random.value * banners.Length, banners.Length - 1);
         for(int j =0; j < banners.Length;j++){
             banners[j].SetActive(i == j);
         }

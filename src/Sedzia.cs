@@ -28,8 +28,8 @@ public class Sedzia : MonoBehaviour {
     }
 
     public void init(){
-        // Random.value may return exactly 1, which would give index 3 and fall outside skinNames.
-        int rand = (int)(UnityEngine.Random.value * 3);
+        // Random.value may return exactly 1, so the index is held at 2, inside skinNames.
+        int rand = (int)Mathf.Min(UnityEngine.Random.value * 3, 2);
         string skin = skinNames[rand];
         skeletonAnimation.initialSkinName = skin;
         skeletonAnimation.skeleton.SetSkin(skin);

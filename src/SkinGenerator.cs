@@ -37,7 +37,7 @@ public class SkinGenerator : MonoBehaviour {
 
     protected ElementSkin getRandom(ElementSkin[] skins)
     {
-        int index = (int)(Random.value*skins.Length);
+        int index = (int)Mathf.Min(Random.value*skins.Length, skins.Length - 1);
         return skins[index];
     }
 

@@ -86,7 +86,7 @@ public class SoundBank : MonoBehaviour {
         }
 
         while(clipsCache.Count > 0){
-            int index = (int)(Random.value*clipsCache.Count);
+            int index = (int)Mathf.Min(Random.value*clipsCache.Count, clipsCache.Count - 1);
             AudioClip clip = clipsCache[index];
             clipsArr.Add(clip);
             clipsCache.RemoveAt(index);

@@ -217,16 +217,19 @@ public class MatchTests : EngineTest
 		EngineHost.Step(Dt);
 		Assert.Equal("upadek", h.animatedModel.state.GetCurrent(0).animationName);
 		Assert.False(h.ballCollider.gameObject.activeInHierarchy);
+		PackedSprite trace = h.traceLocation.GetComponentInChildren<PackedSprite>();
 		float fouled = Time.time;
 		Assert.True(Run(() => !h.isFouled(), 6), "never got up");
 		Assert.InRange(Time.time - fouled, 3f, 5.1f);
 		Assert.True(h.ballCollider.gameObject.activeInHierarchy);
+		// The trace of his fall stays on the pitch as he gets up.
+		Assert.Same(h.transform.parent, trace.transform.parent);
 	}
 
 	[Fact]
 	public void M7_KeeperComesOutForTheBallInHisAreaThenWalksBackAfterHisPass_DivesAtShotsOnTarget()
 	{
-		GameEngine e = KickedOff();
+		GameEngine e = KickedOff(setUp: g => g.continents[0].teams[1].aiStats.goalKeeperBackSpeed = 4);
 		Player k = e.environment.getOpponentTeam().getGoalKeeper();
 		Vector3 home = k.transform.position;
 		// A ball across the computer's goal area comes to rest inside it.
@@ -236,6 +239,13 @@ public class MatchTests : EngineTest
 		Assert.True(Vector3.Distance(k.transform.position, home) > 0.8f, "keeper stayed home");
 		Assert.True(Run(() => !e.ball.isOwned(), 2), "keeper never passed");
 		Assert.True(Run(() => k.transform.position == home, 6), "keeper never walked back");
+		// From a dive off his line he walks back at his side's back speed (4, his run is 2).
+		k.performParada(home + Vector3.right);
+		Assert.True(Run(() => k.transform.position.x > home.x + 0.3f, 1), "no dive");
+		Assert.True(Run(() => k.animatedModel.state.GetCurrent(0).animationName == "bieganie", 6), "keeper never came back from his dive");
+		float x = k.transform.position.x;
+		EngineHost.Step(Dt);
+		Assert.InRange((x - k.transform.position.x) / Dt, 3.9f, 4.1f);
 
 		// The computer's keeper (at his best) dives at the user's shot on target, in play and from
 		// the spot.
