@@ -316,7 +316,7 @@ public class Environment : PlayersEnvironment
     /// same rows in opposite order.
     /// </summary>
     protected void arrangePlayers(List<Player> bottomPlayers, List<Player> topPlayers, Vector3 topLeftPoint, Vector3 bottomRightPoint) {
-        float lines = (float)(bottomTeamLines.Length - 1);
+        float lines = bottomTeamLines.Length - 1;
         // Row spacing is the depth between the two points split into Length-1 gaps, so with six
         // rows there are five gaps and the last row lands on topLeftPoint.z.
         float deltaZ = (topLeftPoint.z - bottomRightPoint.z) / lines;

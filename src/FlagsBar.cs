@@ -31,7 +31,7 @@ public class FlagsBar : MonoBehaviour {
 		}
 		flags.Clear();
 		for(int i = 0; i < objs.Count;i++) {
-			ObjectContainer cont = (ObjectContainer)Instantiate(containerPrefab);
+			ObjectContainer cont = Instantiate(containerPrefab);
 			cont.initFromPrefab(objs[i].obj, objs[i].objId);
 			cont.transform.parent = transform;
 			flags.Add(cont);

@@ -93,7 +93,7 @@ public class GUIController : MonoBehaviour {
 	/// </summary>
 	public static GameObject createGUIShirt(Team t, float scale, int shirtIndex = 0) {
 		GUIController gui = GameEngine.instance.guiController;
-		Player pl = (Player)Instantiate(gui.guiPlayerPrefab);
+		Player pl = Instantiate(gui.guiPlayerPrefab);
 		pl.initForShirt(GameEngine.instance.skinGenerator, t, shirtIndex, gui.shirtRace);
 		pl.transform.localScale = pl.transform.localScale*scale;
 		return pl.gameObject;
@@ -401,7 +401,7 @@ public class GUIController : MonoBehaviour {
 		rows.Clear();
 		List<CupStats> group = getGroup(playerSlot);
 		for(int i = 0; i < group.Count;i++) {
-			GameObject row = (GameObject)Instantiate(tableRowPrefab);
+			GameObject row = Instantiate(tableRowPrefab);
 			row.transform.parent = tablePosition;
 			row.transform.localPosition = new Vector3(0, -i*rowStep, 0);
 			row.GetComponent<TableRow>().init(group[i], group[i].getTeam() == playerTeam);

@@ -616,7 +616,7 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 			Destroy(ballLook);
 		}
 		Card card = cardsContainer.getCard(CardType.BALL, cardsContainer.getChosenBallId());
-		ballLook = (GameObject)Instantiate(card.gameObject, ball.transform.position, Quaternion.identity);
+		ballLook = Instantiate(card.gameObject, ball.transform.position, Quaternion.identity);
 		ballLook.transform.parent = ball.transform;
 	}
 

@@ -19,12 +19,12 @@ public class MatchResultGUI : MonoBehaviour {
             Destroy(flag1);
         if(flag2 != null)
             Destroy(flag2);
-        flag1 = (GameObject)Instantiate(flagContainer);
+        flag1 = Instantiate(flagContainer);
         flag1.GetComponent<FlagContainer>().initFromPrefab(flag1p, 0);
         flag1.transform.position = leftFlagPos.position;
         flag1.transform.parent = transform;
 
-        flag2 = (GameObject)Instantiate(flagContainer);
+        flag2 = Instantiate(flagContainer);
         flag2.GetComponent<FlagContainer>().initFromPrefab(flag2p, 0);
         flag2.transform.position = rightFlagPos.position;
         flag2.transform.parent = transform;

@@ -17,7 +17,7 @@ public class ObjectContainer : MonoBehaviour {
 		if(innerObject != null) {
 			Destroy(innerObject);
 		}
-		innerObject = (GameObject)Instantiate(prefab);
+		innerObject = Instantiate(prefab);
 		innerObject.transform.parent = transform;
 		innerObject.transform.localPosition = Vector3.zero;
 	}

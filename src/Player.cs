@@ -227,7 +227,7 @@ public class Player : MonoBehaviour {
 	}
 
 	public void placeTrace(GameObject pref) {
-		GameObject trace = (GameObject)GameObject.Instantiate(pref);
+		GameObject trace = GameObject.Instantiate(pref);
 		trace.transform.parent = traceLocation;
 		trace.transform.localPosition = Vector3.zero;
 		currentTrace = trace;

@@ -15,22 +15,22 @@ public class PlayerSkin : MonoBehaviour
     /// </summary>
     public void applyTo(Transform headP, Transform shirtP, Transform leftLP, Transform rightLP, Transform lH, Transform rH)
     {
-        GameObject go = (GameObject)Instantiate(face.gameObject, headP.position, Quaternion.identity);
+        GameObject go = Instantiate(face.gameObject, headP.position, Quaternion.identity);
         go.transform.parent = headP.transform.parent;
         go.transform.localScale = headP.transform.localScale;
         face = go.GetComponent<ElementSkin>();
 
-        go = (GameObject)Instantiate(shirtSkin.gameObject, shirtP.position, Quaternion.identity);
+        go = Instantiate(shirtSkin.gameObject, shirtP.position, Quaternion.identity);
         go.transform.parent = shirtP.transform.parent;
         go.transform.localScale = shirtP.transform.localScale;
         shirtSkin = go.GetComponent<ElementSkin>();
 
-        go = (GameObject)Instantiate(legLeft.gameObject, leftLP.position, Quaternion.identity);
+        go = Instantiate(legLeft.gameObject, leftLP.position, Quaternion.identity);
         go.transform.parent = leftLP.transform.parent;
         go.transform.localScale = leftLP.transform.localScale;
         legLeft = go.GetComponent<ElementSkin>();
 
-        go = (GameObject)Instantiate(legRight.gameObject, rightLP.position, Quaternion.identity);
+        go = Instantiate(legRight.gameObject, rightLP.position, Quaternion.identity);
         go.transform.parent = rightLP.transform.parent;
         go.transform.localScale = rightLP.transform.localScale;
         legRight = go.GetComponent<ElementSkin>();
@@ -39,12 +39,12 @@ public class PlayerSkin : MonoBehaviour
         // face the other way.
         if (lH != null && rH != null)
         {
-            go = (GameObject)Instantiate(glovesSkin.gameObject, lH.position, Quaternion.identity);
+            go = Instantiate(glovesSkin.gameObject, lH.position, Quaternion.identity);
             go.transform.parent = lH.transform.parent;
             go.transform.localPosition = lH.localPosition;
             go.transform.localScale = lH.transform.localScale;
 
-            go = (GameObject)Instantiate(glovesSkin.gameObject, rH.position, Quaternion.identity);
+            go = Instantiate(glovesSkin.gameObject, rH.position, Quaternion.identity);
             go.transform.parent = rH.transform.parent;
             go.transform.localPosition = rH.localPosition;
             go.transform.localScale = rH.transform.localScale;

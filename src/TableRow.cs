@@ -24,7 +24,7 @@ public class TableRow : MonoBehaviour
     /// </summary>
     public void init(CupStats cpStats, bool active)
     {
-        GameObject flag = (GameObject)Instantiate(this.flagContainer);
+        GameObject flag = Instantiate(this.flagContainer);
         FlagContainer flagContainer = flag.GetComponent<FlagContainer>();
         flagContainer.initFromPrefab(cpStats.getTeam().flagPrefab, 0);
         flag.transform.position = this.flagPosition.position;

@@ -23,7 +23,7 @@ public class TeamStatsObject : MonoBehaviour {
 		}
 		if(flagPosition != null) {
 			// The flag is placed at flagPosition in world space and then parented to this object.
-			currentFlag = (GameObject)Instantiate(t.flagPrefab,flagPosition.position,Quaternion.identity);
+			currentFlag = Instantiate(t.flagPrefab,flagPosition.position,Quaternion.identity);
 			currentFlag.transform.parent = transform;
 		}
 

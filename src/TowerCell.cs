@@ -19,7 +19,7 @@ public class TowerCell : MonoBehaviour {
     /// </summary>
     public void init(Team t, CellType type,GameObject medalPrefab){
         team = t;
-        flag1 = (GameObject)Instantiate(flagContainer);
+        flag1 = Instantiate(flagContainer);
         flag1.GetComponent<FlagContainer>().initFromPrefab(team.flagPrefab, 0);
         flag1.transform.position = flagPosition.position;
         flag1.transform.parent = transform;
@@ -47,7 +47,7 @@ public class TowerCell : MonoBehaviour {
     }
 
     protected void initMedal(GameObject med){
-        var med2 = (GameObject)Instantiate(med,flagPoleLocation.position,Quaternion.identity);
+        var med2 = Instantiate(med,flagPoleLocation.position,Quaternion.identity);
         med2.transform.parent = transform;
     }
 

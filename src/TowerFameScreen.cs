@@ -32,7 +32,7 @@ public class TowerFameScreen : GameScreen {
         towerOfFame.transform.position = initialTowerPos.position;
         if(flag1 != null)
             Destroy(flag1);
-        flag1 = (GameObject)Instantiate(flagContainer);
+        flag1 = Instantiate(flagContainer);
         flag1.GetComponent<FlagContainer>().initFromPrefab(playerTeam.flagPrefab, 0);
         flag1.transform.position = flagPosition.position;
         flag1.transform.parent = higlightObject.transform;

@@ -29,7 +29,7 @@ public class TowerOfFame : MonoBehaviour {
         nextMedalIndex = 3;
         medalIndex = 0;
         for(int i = 0;i < teams.Count;i++){
-            var cell = (GameObject)Instantiate(cellPrefab);
+            var cell = Instantiate(cellPrefab);
             cell.transform.position = firstPos;
             cell.transform.parent = transform;
             var cool = cell.GetComponent<TowerCell>();

@@ -13,7 +13,7 @@ public class TrophyHand : MonoBehaviour {
         if(currentTrophy != null){
             Destroy(currentTrophy);
         }
-        currentTrophy = (GameObject)Instantiate(tropPrefab);
+        currentTrophy = Instantiate(tropPrefab);
         var troph = currentTrophy.GetComponent<Trophy>();
         troph.setUnlocked(true, null);
         currentTrophy.transform.parent = trophyLocation.parent;

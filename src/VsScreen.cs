@@ -58,7 +58,7 @@ public class VsScreen : GameScreen {
     protected GameObject createFlag(GameObject pref,GameObject toDest){
         if(toDest != null)
             Destroy(toDest);
-        return (GameObject)Instantiate(pref);
+        return Instantiate(pref);
     }
 
     public override void show(){
