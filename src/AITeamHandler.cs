@@ -239,8 +239,7 @@ public class AITeamHandler : TeamHandler {
 	}
 
 	protected Vector3 getBramkaDir(Player aimingPlayer,Bramka br) {
-		Vector3 finalPos = br.getInnerPosition(aimingPlayer,environment.getPlayerTeam().getGoalKeeper());
-		return finalPos - aimingPlayer.transform.position;
+		return br.getInnerPosition(aimingPlayer,environment.getPlayerTeam().getGoalKeeper()) - aimingPlayer.transform.position;
 	}
 
 	public override void reset() {

@@ -181,7 +181,7 @@ public class Ball : MonoBehaviour
 		shootTime = Time.time;
 		shootingPlayer = pl;
 		startPosition = transform.position;
-		destPosition = new Vector3 (pos.x, pos.y, pos.z);
+		destPosition = pos;
 		rigid.isKinematic = false;
 
 		float distHoriz = Vector3.Distance (pos, startPosition);

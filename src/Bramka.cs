@@ -45,8 +45,6 @@ public class Bramka : MonoBehaviour
 		}
 		float z = maxDepthPoint.position.z + Random.value * (leftPoleCenter.position.z - maxDepthPoint.position.z);
 		// The target is always on the ground at the goal's maximum depth.
-		Vector3 innerPos = new Vector3 (x, 0f, maxDepthPoint.position.z);
-		
-		return innerPos;
+		return new Vector3 (x, 0f, maxDepthPoint.position.z);
 	}
 }

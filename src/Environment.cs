@@ -155,8 +155,7 @@ public class Environment : PlayersEnvironment
     public void handleGoalie(int dir) {
         Vector3 deltaHor = dir == 0 ? Vector3.left : Vector3.right;
         deltaHor *= 0.7f;
-        Vector3 final = defendingPenaltyGoalie.transform.position + deltaHor;
-        defendingPenaltyGoalie.performParada(final);
+        defendingPenaltyGoalie.performParada(defendingPenaltyGoalie.transform.position + deltaHor);
     }
 
     /// <summary>

@@ -1037,9 +1037,7 @@ public class Player : MonoBehaviour {
 			float dist = Vector3.Distance(transform.position, destPos);
 			// Uses playerSpeed even when the move used a custom or attack speed, so this is an
 			// estimate.
-			float tim = dist / playerSpeed;
-
-			return tim;
+			return dist / playerSpeed;
 		}
 		return 0f;
 	}
@@ -1318,7 +1316,7 @@ public class Player : MonoBehaviour {
 							currentTeam.handleFouled(plScript, this, false);
 						}
 						else {
-							Ball ballReturn = plScript.setFouled(this);
+							plScript.setFouled(this);
 							endWslizg();
 							currentTeam.handleFouled(this, plScript, true);
 						}

@@ -139,8 +139,7 @@ public class PlayerStats:MonoBehaviour{
     public Dictionary<int, int> loadDictionary(DictionaryType dtype){
         string key = dictKeys[(int)dtype];
         string val = ObscuredPrefs.GetString(key);
-        Dictionary<int,int> result = parseDictionary(val);
-        return result;
+        return parseDictionary(val);
     }
 
     /// <summary>

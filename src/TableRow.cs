@@ -25,8 +25,7 @@ public class TableRow : MonoBehaviour
     public void init(CupStats cpStats, bool active)
     {
         GameObject flag = Instantiate(this.flagContainer);
-        FlagContainer flagContainer = flag.GetComponent<FlagContainer>();
-        flagContainer.initFromPrefab(cpStats.getTeam().flagPrefab, 0);
+        flag.GetComponent<FlagContainer>().initFromPrefab(cpStats.getTeam().flagPrefab, 0);
         flag.transform.position = this.flagPosition.position;
         // Position is set in world space before parenting, so the flag keeps the spot of
         // flagPosition.

@@ -40,8 +40,7 @@ public class TeamSelect : MonoBehaviour,ScrollListener {
 
 	public List<Team> getSelectedTeam() {
 		int curInd = switchObject.getCurrentIndex();
-		List<Team> teamsForInd = teams[curInd];
-		return teamsForInd;
+		return teams[curInd];
 	}
 	
 	public void switchNext() {
@@ -77,8 +76,7 @@ public class TeamSelect : MonoBehaviour,ScrollListener {
 
 	public List<Team> getSelectedTeams() {
 		int index = switchObject.getCurrentIndex();
-		List<Team> teams = this.teams[index];
-		return teams;
+		return teams[index];
 	}
 	
 	public void swipeLeft() {

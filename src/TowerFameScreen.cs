@@ -48,8 +48,7 @@ public class TowerFameScreen : GameScreen {
     public int updateResult(MatchStats stats,int currentIndex){
         towerOfFame.updateCurrentResult(stats.shotGoals,stats.lostGoals);
         towerOfFame.setCurrentIndex(currentIndex);
-        int mAch = towerOfFame.checkMedalAchieved();
-        return mAch;
+        return towerOfFame.checkMedalAchieved();
     }
 
     public void showNextMatch(){
