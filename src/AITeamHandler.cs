@@ -102,8 +102,8 @@ public class AITeamHandler : TeamHandler {
 
 		float dist;
 		List<Player> players = myTeam.getPlayers();
-		bool player1 = (myTeam.getSide() == TeamSide.TOP);
-		Vector3 dir = player1 ? -Vector3.forward : Vector3.forward;
+		bool topSide = (myTeam.getSide() == TeamSide.TOP);
+		Vector3 dir = topSide ? -Vector3.forward : Vector3.forward;
 		
 		float distToEnemyBramka = Vector3.Distance(aimingPlayer.transform.position,environment.getPlayerTeam().getBramka().transform.position);
 		if(distToEnemyBramka > maxBramkaShoot) {
@@ -135,7 +135,7 @@ public class AITeamHandler : TeamHandler {
 				if(players[i] != aimingPlayer && !players[i].isFouled()) {
 					// A team on the top side attacks toward lower z, so only mates at least
 					// posDelta further forward can receive a pass.
-					if(player1) {
+					if(topSide) {
 						if(players[i].transform.position.z < aimingPlayer.transform.position.z - posDelta) {
 							
 						}

@@ -176,19 +176,19 @@ public class Environment : PlayersEnvironment
     }
 
     protected void setPenalty(bool playerShoots) {
-        Team fromTeam = opponentTeam, toShootTeam = playerTeam;
+        Team shootingTeam = opponentTeam, defendingTeam = playerTeam;
         if (playerShoots) {
-            fromTeam = playerTeam;
-            toShootTeam = opponentTeam;
+            shootingTeam = playerTeam;
+            defendingTeam = opponentTeam;
         }
 
         // Every kick is taken at the opponent team's goal, which is also the goal
         // handlePenaltyScore checks as the top goal.
         Bramka defBramka = getBramka(opponentTeam);
-        defendingPenaltyGoalie = toShootTeam.getGoalKeeper();
-        shootingPenaltyPlayer = fromTeam.getNextPenaltyPlayer();
-        fromTeam.setCurrentPlayer(shootingPenaltyPlayer);
-        fromTeam.setBall(currentBall);
+        defendingPenaltyGoalie = defendingTeam.getGoalKeeper();
+        shootingPenaltyPlayer = shootingTeam.getNextPenaltyPlayer();
+        shootingTeam.setCurrentPlayer(shootingPenaltyPlayer);
+        shootingTeam.setBall(currentBall);
         shootingPenaltyPlayer.goTo(defBramka.penaltyPosition.position, RunToSpotType.PENALTY_KICK, 0.0f);
         defendingPenaltyGoalie.goTo(defBramka.goalKeeperPosition.position, RunToSpotType.PENALTY_DEFEND, 0.0f);
         penaltyPlayersReady = 0;
@@ -319,7 +319,7 @@ public class Environment : PlayersEnvironment
         // Row spacing is the depth between the two points split into Length-1 gaps, so with six
         // rows there are five gaps and the last row lands on topLeftPoint.z.
         float deltaZ = (topLeftPoint.z - bottomRightPoint.z) / lines;
-        Vector3 deltaHor = new Vector3(0.0f, 0.0f, deltaZ);
+        Vector3 deltaVert = new Vector3(0.0f, 0.0f, deltaZ);
         Vector3 startPointBottom = new Vector3(topLeftPoint.x, bottomRightPoint.y, bottomRightPoint.z);
         Vector3 endPointBottom = new Vector3(bottomRightPoint.x, bottomRightPoint.y, bottomRightPoint.z);
         Vector3 startPointTop = startPointBottom, endPointTop = endPointBottom;
@@ -345,8 +345,8 @@ public class Environment : PlayersEnvironment
             // anywhere across the free width; fewer players narrow that random range around the
             // centre.
             float half = randomizedTeam.Count / 4.0f;
-            float players = randomizedTeam[randomizedTeam.Count - 1].transform.position.x - randomizedTeam[0].transform.position.x;
-            float rest = endPointTop.x - startPointTop.x - players;
+            float rowWidth = randomizedTeam[randomizedTeam.Count - 1].transform.position.x - randomizedTeam[0].transform.position.x;
+            float rest = endPointTop.x - startPointTop.x - rowWidth;
             float pr = rest * half / 2.0f;
             float left = startPointTop.x + rest / 2.0f - pr;
             float right = startPointTop.x + rest / 2.0f + pr;
@@ -355,7 +355,7 @@ public class Environment : PlayersEnvironment
             // kept because the row starts at zero height.
             Vector3 sh = new Vector3(rn, 0.0f, startPointBottom.z);
             shiftPlayers(randomizedTeam, sh);
-            startPointBottom += deltaHor;
+            startPointBottom += deltaVert;
         }
     }
 
@@ -733,28 +733,28 @@ public class Environment : PlayersEnvironment
             ballPos = new Vector3(bottomCorner.position.x, 0.0f, ballPos.z);
         }
         float dist;
-        Player final = toShoot.getNearestPlayer(ballPos, out dist, opponentTeam.getBramka().goalKeeperField, playerTeam.getBramka().goalKeeperField, false);
+        Player taker = toShoot.getNearestPlayer(ballPos, out dist, opponentTeam.getBramka().goalKeeperField, playerTeam.getBramka().goalKeeperField, false);
         // The taker is released as its team's current player before it runs to the spot, so
         // control does not follow it there.
-        if (final == final.getTeam().getCurrentPlayer()) {
-            final.getTeam().setCurrentPlayer(null);
+        if (taker == taker.getTeam().getCurrentPlayer()) {
+            taker.getTeam().setCurrentPlayer(null);
         }
-        final.endAttack();
-        Debug.Log("Player goes from to: " + final.transform.position + " " + ballPos + " " + Time.time);
-        final.goTo(ballPos, RunToSpotType.OUT_THROW, 0.0f);
-        gameEngine.focusPlayerWithBall(final);
+        taker.endAttack();
+        Debug.Log("Player goes from to: " + taker.transform.position + " " + ballPos + " " + Time.time);
+        taker.goTo(ballPos, RunToSpotType.OUT_THROW, 0.0f);
+        gameEngine.focusPlayerWithBall(taker);
         gameEngine.playWhistle();
-        throwingPlayer = final;
+        throwingPlayer = taker;
         throwingPlayer.setOutThrow(type == OutType.LEFT || type == OutType.RIGHT);
         // The out colliders stay off until the ball is kicked again and scheduledActivateOuts
         // turns them back on, so a ball placed on the line cannot trigger another out.
         deactivateOuts();
         Vector3 delta1 = Vector3.zero - new Vector3(ballPos.x, 0.0f, ballPos.z);
-        Team oppositeTeam = getOppositeTeam(final.getTeam());
+        Team oppositeTeam = getOppositeTeam(taker.getTeam());
         Vector3 bramkaPos = oppositeTeam.getBramka().transform.position;
         // The nearest player to the other side's goal, apart from the taker, is sent into that
         // goal area.
-        Player opposite = getNearestPlayerExcept(final.getTeam(), final, bramkaPos);
+        Player opposite = getNearestPlayerExcept(taker.getTeam(), taker, bramkaPos);
         Vector3 pos = oppositeTeam.getRandomBramkaFieldPosition(ballPos.x < 0.0f);
         opposite.goTo(pos, RunToSpotType.TO_BALL);
         delta1.Normalize();

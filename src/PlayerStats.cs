@@ -128,8 +128,8 @@ public class PlayerStats:MonoBehaviour{
     /// <summary>
     /// Each completed cup adds 0.02, so 5 cups give 0.1.
     /// </summary>
-    public float getCompletedCupsDifficulty(int trs){
-        return trs*completedCupDiff;
+    public float getCompletedCupsDifficulty(int completedCups){
+        return completedCups*completedCupDiff;
     }
 
     /// <summary>
@@ -249,8 +249,8 @@ public class PlayerStats:MonoBehaviour{
     /// = 0.25.
     /// </summary>
     public float getExperienceFactor(){
-        int lev = currentExperience - prevExperienceLevel;
-        return (float)lev/(nextExperienceLevel - prevExperienceLevel);
+        int levelExperience = currentExperience - prevExperienceLevel;
+        return (float)levelExperience/(nextExperienceLevel - prevExperienceLevel);
     }
 
     /// <summary>

@@ -12,9 +12,9 @@ public class ScrolledBarsInputHandler : MonoBehaviour {
     /// <summary>
     /// Copies the list, so later changes to the caller's list do not affect which bars can scroll.
     /// </summary>
-    public void init(List<FlagsBar> ba,Camera cam){
+    public void init(List<FlagsBar> scrolledBars,Camera cam){
         bars = new List<FlagsBar>();
-        bars.AddRange(ba);
+        bars.AddRange(scrolledBars);
         guiCamera = cam;
     }
 

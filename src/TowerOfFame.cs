@@ -32,14 +32,14 @@ public class TowerOfFame : MonoBehaviour {
             var cell = Instantiate(cellPrefab);
             cell.transform.position = firstPos;
             cell.transform.parent = transform;
-            var cool = cell.GetComponent<TowerCell>();
+            var towerCell = cell.GetComponent<TowerCell>();
             GameObject medalPrefab = getMedalPrefab(i);
             CellType type = getCellType(i);
-            cool.init(teams[i],type,medalPrefab);
-            cells.Add(cool);
+            towerCell.init(teams[i],type,medalPrefab);
+            cells.Add(towerCell);
             // Each cell is placed where the previous cell's nextLocation points, stacking the
             // tower upward.
-            firstPos = cool.nextLocation.position;
+            firstPos = towerCell.nextLocation.position;
         }
     }
 

@@ -55,9 +55,9 @@ public class VsScreen : GameScreen {
         }
     }
 
-    protected GameObject createFlag(GameObject pref,GameObject toDest){
-        if(toDest != null)
-            Destroy(toDest);
+    protected GameObject createFlag(GameObject pref,GameObject oldFlag){
+        if(oldFlag != null)
+            Destroy(oldFlag);
         return Instantiate(pref);
     }
 
