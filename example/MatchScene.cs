@@ -86,7 +86,7 @@ public static partial class MatchScene
 		var meet = new HashSet<(int, int)> {
 			(BallBodyLayer, GameEngine.touchColliderLayer),
 			(GameEngine.ballColliderLayer, BallOnlyLayer), (GameEngine.ballColliderLayer, PlayerLayer),
-			(GameEngine.foulColliderLayer, PlayerLayer), (GameEngine.wslizgCollider, PlayerLayer),
+			(GameEngine.foulColliderLayer, PlayerLayer), (GameEngine.wslizgColliderLayer, PlayerLayer),
 		};
 		for (int a = 0; a < 32; a++) {
 			for (int b = a; b < 32; b++) {
@@ -365,7 +365,7 @@ public static partial class MatchScene
 		p.ballCollider = Sphere(Make("ballCollider", cols, Vector3.zero, PlayerLayer), new Vector3(0, 0.25f, 0), 0.3f);
 		p.hitCollider = Box(Make("hitCollider", cols, Vector3.zero, PlayerLayer), new Vector3(0, 0.65f, 0), new Vector3(0.4f, 1.3f, 0.3f));
 		p.foulCollider = Sphere(Make("foulCollider", cols, Vector3.zero, GameEngine.foulColliderLayer), new Vector3(0, 0.5f, 0), 0.35f);
-		p.slideCollider = Sphere(Make("slideCollider", cols, Vector3.zero, GameEngine.wslizgCollider), new Vector3(0, 0.5f, 0), 1.2f);
+		p.slideCollider = Sphere(Make("slideCollider", cols, Vector3.zero, GameEngine.wslizgColliderLayer), new Vector3(0, 0.5f, 0), 1.2f);
 		// The keeper's watch: a ball crossing it may make him jump; its own body keeps its
 		// messages from the player.
 		p.goalKeeperCollider = Make("goalKeeperCollider", t, Vector3.zero, BallOnlyLayer);

@@ -15,7 +15,7 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 	public static int touchColliderLayer = 8;
 	public static int ballColliderLayer = 9;
 	public static int foulColliderLayer = 10;
-	public static int wslizgCollider = 11;
+	public static int wslizgColliderLayer = 11;
 	public static int touchScrollMask = 1 << 12;
 	public static string sharingUrl = "";
 

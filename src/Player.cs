@@ -1327,7 +1327,7 @@ public class Player : MonoBehaviour {
 					}
 				}
 
-			} else if (collid.gameObject.layer == GameEngine.wslizgCollider) {
+			} else if (collid.gameObject.layer == GameEngine.wslizgColliderLayer) {
        
 				// The computer side can slide only after the minimum attack-to-slide time. Human
 				// players can slide at once.
