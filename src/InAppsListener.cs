@@ -2,7 +2,6 @@
 /// Money arrives as an int amount; non-consumables arrive as a ProductsNonConsumable value.
 /// </summary>
 public interface InAppsListener {
-	// Methods
 	void onMoneyAdded(int val);
 	void onNonConsumablePurchased(ProductsNonConsumable product);
 	void onPurchaseFail(string mess);

@@ -878,13 +878,13 @@ public class Player : MonoBehaviour {
 		runType = runT;
 		needGoTo = false;
 		running = true;
-		startPos = base.transform.position;
+		startPos = transform.position;
 		destPos = pos;
 		moveTime = 0f;
 		// Distance is measured with Y flattened, but the lerp still targets the unflattened
 		// destPos.
 		pos = new Vector3(pos.x, 0, pos.z);
-		float dist = Vector3.Distance(pos, base.transform.position);
+		float dist = Vector3.Distance(pos, transform.position);
 		float finalSpeed = customSpeed == 0 ? playerSpeed : customSpeed;
 		// moveSpeed is the fraction of the route per second. For example, 4 units at speed 2 takes
 		// 2 s, so moveSpeed is 0.5. When attacking, the time is fixed at attackTime (halved for
@@ -941,14 +941,14 @@ public class Player : MonoBehaviour {
 
 		// The watchEpsilon dead zone and watchTimeout stop the sprite flipping between sides every
 		// frame when the target is near level.
-		if(z > base.transform.position.z + watchEpsilon) {
+		if(z > transform.position.z + watchEpsilon) {
             
 			if(currentSide != TeamSide.BOTTOM && Time.time - lastChangeTime > watchTimeout) {
 				currentSide = TeamSide.BOTTOM;
 				applyCurrentSide(true);
 			}
 		}
-		else if(z < base.transform.position.z - watchEpsilon) {
+		else if(z < transform.position.z - watchEpsilon) {
 			
 			if(currentSide !=  TeamSide.TOP && Time.time - lastChangeTime > watchTimeout) {
 				currentSide = TeamSide.TOP;
