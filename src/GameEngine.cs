@@ -199,7 +199,7 @@ public class GameEngine : MonoBehaviour, InAppsListener {
 	protected float getMatchFactor() {
 		float played = Time.time - phaseStart;
 		if (timePhase == TimePhase.BASE_TIME) {
-			return Mathf.Clamp01(played / phaseTimes[0]);
+			return Mathf.Clamp01(played / phaseTimes[(int)TimePhase.BASE_TIME]);
 		}
 		return 1f;
 	}

@@ -8,7 +8,7 @@ using Xunit;
 
 public class MatchTests : EngineTest
 {
-	const float Dt = 1f / 30f;
+	const float Dt = MenuTaps.Dt;
 
 	// A fresh scene and a friendly match started as the example starts it; the scene's fields
 	// may be set first.

@@ -9,7 +9,7 @@ using Xunit;
 
 public class MediaTests : EngineTest
 {
-	const float Dt = 1f / 30f;
+	const float Dt = MenuTaps.Dt;
 
 	// A fresh world: a root to build under (inactive until the test activates it) and an
 	// inactive holder for prefabs.
