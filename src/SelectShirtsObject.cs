@@ -93,11 +93,9 @@ public class SelectShirtsObject : MonoBehaviour {
 	
 	public void init(Team t,OnSelectShirt onShirtSelect,bool shirtOne) {
 		shirtSelectListener = onShirtSelect;
-		// These locals hide the sh1 and sh2 fields; the fields are only set inside the protected
-		// init.
-		GameObject sh1 = GUIController.createGUIShirt(t,GUIController.shirtsGUIScale,0);
-		GameObject sh2 = GUIController.createGUIShirt(t,GUIController.shirtsGUIScale,1);
-		init(sh1,sh2,shirtOne);
+		GameObject shirt1 = GUIController.createGUIShirt(t,GUIController.shirtsGUIScale,0);
+		GameObject shirt2 = GUIController.createGUIShirt(t,GUIController.shirtsGUIScale,1);
+		init(shirt1,shirt2,shirtOne);
 	}
 
 }
