@@ -33,7 +33,7 @@ public class MediaTests : EngineTest
 		return MatchScene.Make("t", parent, new Vector3(x, 0, 0)).transform;
 	}
 
-	static int Live<T>(Component pool, bool active = true) where T : Component
+	static int CountInPool<T>(Component pool, bool active = true) where T : Component
 	{
 		return pool.GetComponentsInChildren<T>(true).Count(c => c.gameObject.activeInHierarchy == active);
 	}
@@ -195,10 +195,10 @@ public class MediaTests : EngineTest
 		line.destTransform.localPosition = new Vector3(0.5f, 0, 0);
 		line.updateLine(Quaternion.identity);
 		Assert.Equal(2, line.GetComponentsInChildren<Dot>().Length);
-		Assert.Equal(3, Live<Dot>(pool, false));
+		Assert.Equal(3, CountInPool<Dot>(pool, false));
 		line.hideLine();
 		Assert.Empty(line.GetComponentsInChildren<Dot>(true));
-		Assert.Equal(5, Live<Dot>(pool, false));
+		Assert.Equal(5, CountInPool<Dot>(pool, false));
 	}
 
 	[Fact]
@@ -230,18 +230,18 @@ public class MediaTests : EngineTest
 		EngineHost.Run(2.5f, Dt);
 		// One particle a second at the spawner; the first wait-test particle is fading; a sound
 		// every 2 s at its own pitch; the music played 2 s and was despawned.
-		Assert.Equal(3, Live<ParticleSystem>(particles));
+		Assert.Equal(3, CountInPool<ParticleSystem>(particles));
 		Assert.All(particles.GetComponentsInChildren<ParticleSystem>(), p => Assert.Equal(3f, p.transform.position.x));
-		Assert.Equal(1, Live<ParticleSystem>(waits));
+		Assert.Equal(1, CountInPool<ParticleSystem>(waits));
 		Assert.Equal(2, sounds(false).Length);
 		Assert.All(sounds(false), s => Assert.InRange(s.pitch, 0.7f, 1.4f));
 		Assert.Empty(sounds(true));
 
 		EngineHost.Run(3f, Dt);
 		// Once it faded, the wait test spawned one despawned after 2 s, and a third.
-		Assert.Equal(6, Live<ParticleSystem>(particles));
-		Assert.Equal(2, Live<ParticleSystem>(waits));
-		Assert.Equal(1, Live<ParticleSystem>(waits, false));
+		Assert.Equal(6, CountInPool<ParticleSystem>(particles));
+		Assert.Equal(2, CountInPool<ParticleSystem>(waits));
+		Assert.Equal(1, CountInPool<ParticleSystem>(waits, false));
 		Assert.Equal(3, sounds(false).Length);
 		// The music came back for 2 s, then was only stopped.
 		Assert.False(Assert.Single(sounds(true)).isPlaying);
